@@ -762,10 +762,10 @@ namespace Papercraft_Monsters
 
             update_projectiles();
 
-            // Bombs are updated only for living players whose bomb is not already exploding.
+            // Bombs are updated only for living players whose bomb is exploding.
             for (player = 0; player < num_of_players; player++)
             {
-                if (players[player].alive && !players[player].bomb_exploding)
+                if (players[player].alive && players[player].bomb_exploding)
                 {
                     update_bomb(players[player]);
                 }
