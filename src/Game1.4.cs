@@ -531,14 +531,9 @@ namespace Papercraft_Monsters
 
                     if (geometryHelper.get_distance(Vector3.Zero, players[player].position) > map.battle_zone_radius)
                     {
-                        // The first frame outside the radius only sets the flag;
-                        // just_left_battle_zone is called on every later frame the player is still
-                        // outside, not on the first one.
+                        // just_left_battle_zone starts the countdown once, on the frame the player
+                        // crosses out.
                         if (players[player].out_battle_zone == false)
-                        {
-                            players[player].out_battle_zone = true;
-                        }
-                        else
                         {
                             players[player].just_left_battle_zone();
                         }
