@@ -1088,8 +1088,8 @@ namespace Papercraft_Monsters
                         player.projectiles[counter].fired = true;
                         player.projectiles[counter].direct_damage = player.weapons[player.weapon_equiped].direct_damage;
                         player.projectiles[counter].splash_damage = player.weapons[player.weapon_equiped].splash_damage;
-                        // The slot index is passed to the projectile.
-                        player.projectiles[counter].fire(counter);
+                        // The player's index is passed to the projectile as its parent.
+                        player.projectiles[counter].fire(player.array_number);
 
                         weapons_fire[player.weapons[player.weapon_equiped].fire_sound].Play(info.effects_volume, 0.0f, 0.0f);
                         player.add_vibration(player.weapons[player.weapon_equiped].vibration_power);

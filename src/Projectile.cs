@@ -21,9 +21,9 @@ namespace Papercraft_Monsters
         public Vector3 col = new Vector3(0,1,0);
         public float scale = 6;
         /// <summary>
-        /// 0 = enemy, 1-4 = the player who fired.
+        /// Who fired: the index of the player (0-3) or, for an alien shot, of the monster.
         /// </summary>
-        public int parent = 0; //0 = enemy, 1 = player 1, 2 =player 2, 3= player 3, 4 = player 4
+        public int parent = 0; //index of the player or monster that fired
         public string explosion_sound = "PM_explosion_01";
 
         public float range = 800; //maximum range projectile can travel before disappearing
