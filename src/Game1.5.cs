@@ -678,7 +678,7 @@ namespace Papercraft_Monsters
                     // Every player is tested against collision model 0.
                     if (collision_models[0].PointIntersect(Trans_Start, Trans_End, out dist, out hit_pos, out hit_normal))
                     {
-                        if (dist < closest)
+                        if (dist < closest_player)
                         {
                             closest_player = dist;
                             col_at = hit_pos + players[counter].position;
