@@ -610,7 +610,7 @@ namespace Papercraft_Monsters
                 can_teleport = true;
                 can_move = false;
                 health = max_health_aztec_statue;
-                projectile_col = eyeball_projectile_col;
+                projectile_col = statue_projectile_col;
                 value = 100;
             }
             else if (is_a_score_cube == true)
