@@ -334,12 +334,12 @@ namespace Papercraft_Monsters
             players[2].dm_start = new Vector3(50, 0, 0);
             players[3].dm_start = new Vector3(-50, 0, 0);
 
-            // Each deathmatch start angle is intended to face its player inward, toward the
-            // origin.
-            players[0].dm_start_rot.Y = 0;
-            players[1].dm_start_rot.Y = (float)Math.PI;
-            players[2].dm_start_rot.Y = (float)Math.PI / 2;
-            players[3].dm_start_rot.Y = -(float)Math.PI / 2;
+            // Each deathmatch start angle faces its player inward, toward the origin: yaw 0
+            // looks along +Z.
+            players[0].dm_start_rot.Y = (float)Math.PI;
+            players[1].dm_start_rot.Y = 0;
+            players[2].dm_start_rot.Y = -(float)Math.PI / 2;
+            players[3].dm_start_rot.Y = (float)Math.PI / 2;
 
             // set_up runs after the start positions and rotations are written, so it can read
             // them. Moving it earlier would set players up with default vectors.
