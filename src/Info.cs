@@ -39,8 +39,8 @@ namespace Papercraft_Monsters
         public decimal effects_volume_dec = (decimal)default_effects_voume;
         public decimal music_volume_dec = (decimal)default_music_volume;
         /// <summary>
-        /// At or below 0.5 the value steps through decimal so repeated steps such as 0.1 land on
-        /// exact values and clamp to 0..1; above 0.5 it steps as a float capped at 0.9.
+        /// The value steps through decimal so repeated steps such as 0.1 land on exact values; at
+        /// or below 0.5 it clamps to 0..1, above 0.5 it is capped at 0.9.
         /// </summary>
         public void increment_music_volume(float incr)
         {
@@ -59,12 +59,12 @@ namespace Papercraft_Monsters
             }
             else
             {
-                // The decimal copy is not updated on this path, so it can lag behind music_volume
-                // once above 0.5.
-                music_volume += incr;
+                music_volume_dec += (decimal)incr;
+                music_volume = (float)music_volume_dec;
                 if (music_volume >= 0.9f)
                 {
                     music_volume = 0.9f;
+                    music_volume_dec = 0.9m;
                 }
             }
         }
@@ -88,10 +88,12 @@ namespace Papercraft_Monsters
             }
             else
             {
-                effects_volume += incr;
+                effects_volume_dec += (decimal)incr;
+                effects_volume = (float)effects_volume_dec;
                 if (effects_volume >= 0.9f)
                 {
                     effects_volume = 0.9f;
+                    effects_volume_dec = 0.9m;
                 }
             }
         }
