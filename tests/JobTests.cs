@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Papercraft_Monsters;
+using Stubs;
 using Xunit;
 
 public class JobTests
@@ -120,9 +121,16 @@ public class JobTests
                 for (int i = 0; i < 2; i++)
                     Assert.True(Vector3.Dot(cams[i].look - cams[i].pos, -play.players[i].position) > 0);
                 play.players[0].total_kills = play.info.kill_limit - 1;
-                play.players[1].position = new Vector3(0, 4, 0);
+                VirtualPads.Set(0, Buttons.RightTrigger, true);
             })
-            .Press(Buttons.RightTrigger).Until(() => play.info.game_over_screen)
+            .Until(() =>
+            {
+                // Player 2 stands in player 1's line of fire, at eye height, until the shot.
+                play.players[1].position = new Vector3(0, 4, 0);
+                play.players[1].velocity = Vector3.Zero;
+                return play.info.game_over_screen;
+            })
+            .Release(Buttons.RightTrigger)
             .Do(() =>
             {
                 Assert.False(play.players[1].alive);
@@ -244,7 +252,8 @@ public class JobTests
             .Do(() =>
             {
                 NPC monster = play.monsters.First(m => m.alive && !m.is_a_score_cube);
-                Assert.True(play.monsters.Where(m => m.alive).All(m => System.Math.Abs(m.position.X) >= 300 || System.Math.Abs(m.position.Z) >= 300));
+                // Outside the inner square of the spawn ring, less the step they have made since.
+                Assert.True(play.monsters.Where(m => m.alive).All(m => System.Math.Max(System.Math.Abs(m.position.X), System.Math.Abs(m.position.Z)) >= m.bounds_inner - 5));
                 distance = Vector3.Distance(monster.position, play.players[0].position);
             })
             .Wait(30)
@@ -270,6 +279,8 @@ public class JobTests
             .Do(() =>
             {
                 Assert.Contains(pickups, p => p.active);
+                foreach (PickUp p in pickups)
+                    p.active = false;
                 pickups[0].place(0, 25, 3);
             })
             .Stick(true, 0, 1).Until(() => !pickups[0].active, 60).Stick(true, 0, 0)

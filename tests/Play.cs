@@ -45,7 +45,7 @@ class Play : GameComponent
     public readonly Game1 game;
     readonly int pads;
     readonly Queue<Func<bool>> steps = new Queue<Func<bool>>();
-    int frames_in_step;
+    int frames_in_step, steps_done;
 
     // Every game of the tests runs on this one thread: a window's GL context does not move
     // between threads.
@@ -124,29 +124,35 @@ class Play : GameComponent
         return Then(() =>
         {
             if (frames_in_step > most_frames)
-                throw new TimeoutException("a step did not happen within " + most_frames + " frames");
+                throw new TimeoutException("step " + steps_done + " did not happen within " + most_frames + " frames");
             return done();
         });
     }
 
+    // Each change of a pad waits until the game has read it: when the game is behind, MonoGame
+    // runs several updates before it reads the pads again.
     public Play Hold(Buttons button, int pad = 0)
     {
-        return Do(() => VirtualPads.Set(pad, button, true));
+        return Do(() => VirtualPads.Set(pad, button, true)).Until(() => GamePad.GetState((PlayerIndex)pad).IsButtonDown(button));
     }
 
     public Play Release(Buttons button, int pad = 0)
     {
-        return Do(() => VirtualPads.Set(pad, button, false));
+        return Do(() => VirtualPads.Set(pad, button, false)).Until(() => GamePad.GetState((PlayerIndex)pad).IsButtonUp(button));
     }
 
     public Play Press(Buttons button, int pad = 0)
     {
-        return Hold(button, pad).Wait(3).Release(button, pad).Wait(3);
+        return Hold(button, pad).Wait(2).Release(button, pad).Wait(2);
     }
 
     public Play Stick(bool left, float x, float y, int pad = 0)
     {
-        return Do(() => VirtualPads.Stick(pad, left, x, y));
+        return Do(() => VirtualPads.Stick(pad, left, x, y)).Until(() =>
+        {
+            GamePadThumbSticks sticks = GamePad.GetState((PlayerIndex)pad).ThumbSticks;
+            return Vector2.Distance(left ? sticks.Left : sticks.Right, new Vector2(x, y)) < 0.01f;
+        });
     }
 
     /// <summary>
@@ -232,6 +238,7 @@ class Play : GameComponent
         while (steps.Count > 0 && steps.Peek()())
         {
             steps.Dequeue();
+            steps_done++;
             frames_in_step = 0;
         }
         frames_in_step++;
