@@ -107,11 +107,12 @@ namespace Papercraft_Monsters
                 {
                     if (players[i].controls.start.just_pressed)
                     {
-                        // Any pad's start opens the sign-in guide with room for four panes.
+                        // Any pad's start opens the sign-in guide, once, with room for four panes.
                         // Storage selection is deferred until the guide is no longer visible,
                         // because the guide takes over input while it is shown.
                         Guide.ShowSignIn(4, false);
                         info.display_storage_select = true;
+                        break;
                     }
                 }
 
