@@ -264,7 +264,7 @@ namespace Papercraft_Monsters
                     {
                         // for score cubes we dont have to use the split method, we can just see if they colided
                         // if so, they die
-                        if (mon_collision_x || mon_collision_z)
+                        if (NPC_colliding_with_anybody(monsters[counter1]))
                         {
                             monsters[counter1].health = 0;
                             monster_death_02.Play(info.effects_volume, 0.0f, 0.0f);

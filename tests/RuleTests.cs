@@ -356,6 +356,29 @@ public class GameRules
     }
 
     [Fact]
+    public void Score_cubes_that_touch_die_and_one_in_the_clear_flies_on()
+    {
+        Play play = new Play();
+        play.StartGame().Wait(2).Do(() =>
+        {
+            float[] xs = { 400, 404, -400 };
+            for (int i = 0; i < 3; i++)
+            {
+                NPC cube = play.monsters[i];
+                cube.reset();
+                cube.place((int)xs[i], 0, 18, 0);
+                cube.target_pos = new Vector3(xs[i] * 10, 33, 0);
+                cube.updateColbox();
+            }
+        }).Wait(2).Do(() =>
+        {
+            Assert.False(play.monsters[0].alive || play.monsters[1].alive);
+            Assert.True(play.monsters[2].alive);
+        });
+        Assert.True(play.Run());
+    }
+
+    [Fact]
     public void A_deathmatch_round_ends_with_one_left_and_the_dead_respawn_at_their_start()
     {
         Play play = new Play(2);
