@@ -619,6 +619,7 @@ namespace Papercraft_Monsters
                 can_teleport = false;
                 can_move = true;
                 collision_model = 3;
+                min_dist_to_target = min_dist_to_target_default;
                 if(model == 19)
                     value = 200;
                 else

@@ -271,6 +271,11 @@ public class NpcRules
         NPC cube = placed(19);
         Assert.Equal(200, cube.value);
         Assert.Equal(33, cube.position.Y);
+
+        // A slot that was an eyeball or a statue flies on as a cube to its target.
+        statue.reset();
+        statue.place(0, 450, 18, 0);
+        Assert.Equal(NPC.min_dist_to_target_default, statue.min_dist_to_target);
     }
 
     [Fact]
