@@ -556,10 +556,10 @@ namespace Papercraft_Monsters
                 // busy the shot is dropped, and ready_to_fire has already been cleared.
                 if (alien_projectiles[counter].fired == false)
                 {
-                    // Dividing speed by the full distance scales the offset to the target so that
-                    // the stored vector has length equal to speed. A monster at the player's exact
-                    // position gives a distance of zero.
-                    speed = alien_projectiles[counter].speed / my_distance;
+                    // Dividing by the full distance scales the offset to the target to a unit
+                    // direction, which each step moves by the projectile's speed. A monster at the
+                    // player's exact position gives a distance of zero.
+                    speed = 1 / my_distance;
                     alien_projectiles[counter].fire(flyer);
                     alien_projectiles[counter].fired = true;
                     alien_projectiles[counter].pos = monsters[flyer].position;

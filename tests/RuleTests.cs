@@ -384,6 +384,25 @@ public class GameRules
     }
 
     [Fact]
+    public void A_monster_shot_flies_at_its_speed_toward_the_player()
+    {
+        Play play = new Play();
+        Projectile shot = null;
+        Vector3 fired_at = Vector3.Zero;
+        play.StartGame().Wait(2).Place(0, new Vector3(0, 20, 300)).Do(() =>
+        {
+            play.game.Call("fire_alien_projectile", 0);
+            shot = play.game.Get<Projectile[]>("alien_projectiles")[0];
+            fired_at = shot.pos;
+        }).Wait(1).Do(() =>
+        {
+            Assert.Equal(shot.speed, Vector3.Distance(fired_at, shot.pos), 3);
+            Assert.True(shot.pos.Z < fired_at.Z);
+        });
+        Assert.True(play.Run());
+    }
+
+    [Fact]
     public void A_deathmatch_round_ends_with_one_left_and_the_dead_respawn_at_their_start()
     {
         Play play = new Play(2);
