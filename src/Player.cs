@@ -45,7 +45,7 @@ namespace Papercraft_Monsters
         /// Lives are counted down by update() only while above zero. A death at zero lives sets
         /// no_live_left_cant_respawn, which stops the respawn countdown.
         /// </summary>
-        public static int max_lives = 0; // how many lives for the player (0 means player can always respawn).
+        public static int max_lives = 0; // how many lives for the player (at 0 a death is final; a new deathmatch round respawns everyone).
         /// <summary>
         /// This takes the static max_lives value at construction. Changing max_lives later only
         /// affects new players or a call to reset_score_and_lives_stuff().
