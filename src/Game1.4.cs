@@ -400,6 +400,13 @@ namespace Papercraft_Monsters
                 this.update_rounds();
             }
             this.spawn_players();
+            // One hurt sound timer is shared by all players and counts once a frame, so several
+            // players hurt in the same frame produce only one sound, and the timer stops counting
+            // once it reaches the gap.
+            if (info.time_since_last_player_hurt_sfx < info.time_between_player_hurt_sfx)
+            {
+                info.time_since_last_player_hurt_sfx += time.elapsed_time_modifier;
+            }
             for (player = 0; player < num_of_players; player++)
             {
                 // A player whose mapped controller is no longer active opens their pause menu and
@@ -555,14 +562,6 @@ namespace Papercraft_Monsters
 
                 if (players[player].alive)
                 {
-                    // One hurt sound timer is shared by all players, so several players hurt in
-                    // the same frame produce only one sound, and the timer stops counting once it
-                    // reaches the gap.
-                    if (info.time_since_last_player_hurt_sfx < info.time_between_player_hurt_sfx)
-                    {
-                        info.time_since_last_player_hurt_sfx += time.elapsed_time_modifier;
-                    }
-
                     // A hurt that arrives before the gap has passed makes no sound, and is not
                     // played later.
                     if (players[player].just_hurt && (info.time_since_last_player_hurt_sfx >= info.time_between_player_hurt_sfx))
