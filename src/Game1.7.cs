@@ -14,8 +14,7 @@ namespace Papercraft_Monsters
     {
         /// <summary>
         /// For each active player, checks the 30 pickup slots for contact and applies the first one
-        /// touched. Active pickups are updated once per player, so with four players each one
-        /// updates four times a frame.
+        /// touched. Active pickups are updated once a frame, in the first player's pass.
         /// </summary>
         void update_pickups()
         {
@@ -25,7 +24,7 @@ namespace Papercraft_Monsters
                 {
                     if (pickups[j].active)
                     {
-                        pickups[j].update();
+                        if (i == 0) pickups[j].update();
                         if (players[i].AABB_bounding_box.Intersects(pickups[j].sphere))
                         {
                             pickups[j].active = false;
