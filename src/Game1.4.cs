@@ -520,13 +520,13 @@ namespace Papercraft_Monsters
                     {
                         if (players[player].has_speed_powerup == false)
                         {
-                            players[player].velocity += getPlayerVector(players[player].rot) * -currentState[player].ThumbSticks.Left.Y / 4;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * currentState[player].ThumbSticks.Left.X / 4;
+                            players[player].velocity += getPlayerVector(players[player].rot) * -currentState[player].ThumbSticks.Left.Y / 4 * time.elapsed_time_modifier;
+                            players[player].velocity += getPlayerVector2(players[player].rot) * currentState[player].ThumbSticks.Left.X / 4 * time.elapsed_time_modifier;
                         }
                         else
                         {
-                            players[player].velocity += getPlayerVector(players[player].rot) * (-currentState[player].ThumbSticks.Left.Y / 4) * players[player].speed_powerup_multiplier;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * (currentState[player].ThumbSticks.Left.X / 4) * players[player].speed_powerup_multiplier;
+                            players[player].velocity += getPlayerVector(players[player].rot) * (-currentState[player].ThumbSticks.Left.Y / 4) * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
+                            players[player].velocity += getPlayerVector2(players[player].rot) * (currentState[player].ThumbSticks.Left.X / 4) * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
                         }
                         // Momentum is added every airborne frame on top of the reduced stick
                         // input, so it has to be refreshed only while on the ground, or it would
