@@ -254,7 +254,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
 
                 // Uses the selector's result from storage_selection, so these methods assume a
                 // device was chosen first.
@@ -267,7 +267,7 @@ namespace Papercraft_Monsters
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(PlayerUnlocks));
 
@@ -289,7 +289,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
                 result.AsyncWaitHandle.Close();
                 string filename = "unlocks.sav";
 
@@ -301,7 +301,7 @@ namespace Papercraft_Monsters
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(PlayerUnlocks));
 
@@ -323,7 +323,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
 
                 result.AsyncWaitHandle.Close();
 
@@ -332,7 +332,7 @@ namespace Papercraft_Monsters
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
 
@@ -352,7 +352,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
 
                 result.AsyncWaitHandle.Close();
 
@@ -361,7 +361,7 @@ namespace Papercraft_Monsters
                 if (container.FileExists(filename))
                     container.DeleteFile(filename);
 
-                Stream stream = container.CreateFile(filename);
+                using Stream stream = container.CreateFile(filename);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
 
@@ -381,7 +381,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
 
                 result.AsyncWaitHandle.Close();
                 string filename = "team_top_ten.sav";
@@ -392,7 +392,7 @@ namespace Papercraft_Monsters
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
 
@@ -412,7 +412,7 @@ namespace Papercraft_Monsters
                 IAsyncResult open_result = S_device.BeginOpenContainer("StoragePapercraftMonsters", null, null);
                 open_result.AsyncWaitHandle.WaitOne();
 
-                StorageContainer container = S_device.EndOpenContainer(open_result);
+                using StorageContainer container = S_device.EndOpenContainer(open_result);
 
                 result.AsyncWaitHandle.Close();
                 string filename = "individual_top_ten.sav";
@@ -423,7 +423,7 @@ namespace Papercraft_Monsters
                     return;
                 }
 
-                Stream stream = container.OpenFile(filename, FileMode.Open);
+                using Stream stream = container.OpenFile(filename, FileMode.Open);
 
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
                 // An unreadable table file leaves the defaults in place instead of ending the
