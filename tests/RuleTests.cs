@@ -366,12 +366,12 @@ public class GameRules
         Play play = new Play();
         play.StartGame().Wait(2).Do(() =>
         {
-            float[] xs = { 400, 404, -400 };
+            int[] xs = { 400, 404, -400 };
             for (int i = 0; i < 3; i++)
             {
                 NPC cube = play.monsters[i];
                 cube.reset();
-                cube.place((int)xs[i], 0, 18, 0);
+                cube.place(xs[i], 0, 18, 0);
                 cube.target_pos = new Vector3(xs[i] * 10, 33, 0);
                 cube.updateColbox();
             }
