@@ -821,7 +821,7 @@ namespace Papercraft_Monsters
                 for (int i = 0; i < credits.get_max_lines(); i++)
                 {
                     spriteBatch.DrawString(sFont2, credits.lines[i], new Vector2(text_align.center_text(sFont2, defaultviewport.TitleSafeArea, credits.lines[i]).X,
-                        credits.gap_between_lines * i - credits.scroll_ammount), Color.White);
+                        credits.gap_between_lines * i - credits.scroll_amount), Color.White);
                 }
             }
             else if (info.start_screen_open == true)

@@ -87,7 +87,7 @@ namespace Papercraft_Monsters
                 for (int i = 0; i < 4; i++)
                 {                    
                     //easy exit from credits
-                    if (players[i].controls.B.just_pressed || players[i].controls.back.just_pressed || credits.scroll_ammount > credits.max_scroll)
+                    if (players[i].controls.B.just_pressed || players[i].controls.back.just_pressed || credits.scroll_amount > credits.max_scroll)
                     {
                         reset_menu_stuff();
                         num_of_players = 1;

@@ -40,7 +40,7 @@ namespace Papercraft_Monsters
         private const int max_alien_projectiles = 50;
 
         // Credits and players
-        Cedits credits = new Cedits();
+        Credits credits = new Credits();
         int num_of_players = 1;
 
         /// <summary>

@@ -167,12 +167,12 @@ public class JobTests
     public void Credits_scroll_and_leave_on_B_or_at_the_end()
     {
         Play play = new Play();
-        Cedits credits = play.game.Get<Cedits>("credits");
+        Credits credits = play.game.Get<Credits>("credits");
         play.ToMainMenu().Choose(5).Until(() => play.info.credits_open)
-            .Until(() => credits.scroll_ammount > -700)
+            .Until(() => credits.scroll_amount > -700)
             .Press(Buttons.B).Until(() => play.info.main_menu.open)
             .Press(Buttons.A).Until(() => play.info.credits_open)
-            .Do(() => credits.scroll_ammount = credits.max_scroll).Until(() => play.info.main_menu.open);
+            .Do(() => credits.scroll_amount = credits.max_scroll).Until(() => play.info.main_menu.open);
         Assert.True(play.Run());
     }
 

@@ -7,13 +7,13 @@ namespace Papercraft_Monsters
     /// The scroll offset climbs by 1 on each update() call. It starts at -730 and max_scroll is 30
     /// × 55 = 1650, so the whole run takes about 2380 calls.
     /// </summary>
-    class Cedits
+    class Credits
     {
 
 
         public void reset()
         {
-            scroll_ammount = -730;
+            scroll_amount = -730;
             // This must be recomputed if gap_between_lines or max_lines changes after
             // construction.
             max_scroll = gap_between_lines * max_lines;
@@ -21,7 +21,7 @@ namespace Papercraft_Monsters
 
         public void update()
         {
-            scroll_ammount += 1;
+            scroll_amount += 1;
         }
 
         /// <summary>
@@ -31,10 +31,10 @@ namespace Papercraft_Monsters
         public string[] lines = new string[max_lines];
 
         public int gap_between_lines = 30;
-        public float scroll_ammount = -730;
+        public float scroll_amount = -730;
         public float max_scroll = 0;
 
-        public Cedits()
+        public Credits()
         {
             set_credits();
         }
