@@ -14,8 +14,6 @@ namespace Papercraft_Monsters
     /// </summary>
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        const int MaxMonsters = 50;
-
         /// <summary>
         /// Update runs one frame in a fixed order: input is read and controller state refreshed
         /// before any menu logic, so every branch below sees this frame's just_pressed edges. Only
@@ -846,7 +844,7 @@ namespace Papercraft_Monsters
         private int count_living_monsters()
         {
             int num = 0;
-            for (int i = 0; i < MaxMonsters; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive) num++;
             }
