@@ -118,13 +118,13 @@ namespace Papercraft_Monsters
                 {
                     this.reset_menu_stuff();
                     this.info.controls_screen = true;
-                    this.info.conrols_screen_accessed_from_pause_menu = false;
+                    this.info.controls_screen_accessed_from_pause_menu = false;
                 }
                 else if (menu.item[menu.selected].controls_from_pause)
                 {
                     this.reset_menu_stuff_excluding_pausemenus();
                     this.info.controls_screen = true;
-                    this.info.conrols_screen_accessed_from_pause_menu = true;
+                    this.info.controls_screen_accessed_from_pause_menu = true;
                 }
                 else if (menu.item[menu.selected].reset_volume_defaults)
                 {
@@ -793,7 +793,7 @@ namespace Papercraft_Monsters
             if (!info.deathmatch)
             {
                 wave_manager.update_waves(time.elapsed_time_modifier, count_living_monsters(), num_of_players);
-                update_charcter_unlocks();
+                update_character_unlocks();
             }
             place_pickups();
 
@@ -873,7 +873,7 @@ namespace Papercraft_Monsters
                         // score cubes never do.
                         if (this.players[this.monsters[i].player_target].alive == false)
                         {
-                            this.npc_target_aquisition(this.monsters[i], false);
+                            this.npc_target_acquisition(this.monsters[i], false);
                         }
                     }
                     else if (this.monsters[i].is_a_score_cube == false)
@@ -886,7 +886,7 @@ namespace Papercraft_Monsters
                         }
                         else
                         {
-                            this.npc_target_aquisition(this.monsters[i], false);
+                            this.npc_target_acquisition(this.monsters[i], false);
                         }
                     }
                 }
@@ -912,7 +912,7 @@ namespace Papercraft_Monsters
         /// Picks the nearest living player as the monster's target. With one player, or if no
         /// player is alive, the target is always player 0.
         /// </summary>
-        private void npc_target_aquisition(NPC monster, bool face_target_instantly)
+        private void npc_target_acquisition(NPC monster, bool face_target_instantly)
         {
             float dist;
             // Any real distance is far below this starting value, so the first living player found

@@ -31,7 +31,7 @@ namespace Papercraft_Monsters
 
             update_active_controllers();
 
-            all_used_controllers_active = all_acitve_players_controllers_are_active();
+            all_used_controllers_active = all_active_players_controllers_are_active();
 
             update_player_button_presses();
 
@@ -49,7 +49,7 @@ namespace Papercraft_Monsters
             // Frame time is stored in milliseconds before the main game loop runs, so the loop and
             // the round timers scale by this frame's elapsed time.
             time.elapsed_since_last_update = (float)gameTime.ElapsedGameTime.TotalMilliseconds;
-            time.upadate_elapsedtimeMod();
+            time.update_elapsedtimeMod();
 
             // game is not paused and no menu is open
             if (!info.game_paused && !any_menu_other_than_pause_menu_open())
@@ -149,7 +149,7 @@ namespace Papercraft_Monsters
                         // B returns to wherever the controls screen was opened from. The
                         // pause-menu path uses the variant that leaves the per-player pause menus
                         // open and then sets paused again, because the reset clears game_paused.
-                        if (info.conrols_screen_accessed_from_pause_menu)
+                        if (info.controls_screen_accessed_from_pause_menu)
                         {
                             reset_menu_stuff_excluding_pausemenus();
                             info.game_paused = true;
@@ -468,7 +468,7 @@ namespace Papercraft_Monsters
         /// The score used is the sum over the slots in play. Each character unlocks at most once.
         /// The check stops once both are unlocked, but the message timer still counts down.
         /// </summary>
-        private void update_charcter_unlocks()
+        private void update_character_unlocks()
         {
             if (!info.unlocks.character_b_unlocked || !info.unlocks.character_a_unlocked)
             {
@@ -603,7 +603,7 @@ namespace Papercraft_Monsters
             return num;
         }
 
-        private bool all_acitve_players_controllers_are_active()
+        private bool all_active_players_controllers_are_active()
         {
             // Only the slots in play are checked. Each slot is mapped to its assigned pad before
             // looking up the connection state.

@@ -833,7 +833,7 @@ namespace Papercraft_Monsters
                         if (!monsters[i].is_a_score_cube)
                         {
                             // Only real monsters pick a target on spawn.
-                            npc_target_aquisition(monsters[i], true);
+                            npc_target_acquisition(monsters[i], true);
                         }
 
                         if ((wave_manager.monsters_waiting_to_spawn + wave_manager.one_hundred_score_cubes_waiting_to_spawn

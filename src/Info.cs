@@ -18,7 +18,7 @@ namespace Papercraft_Monsters
     {
         public int menu_button_hold_time = 10;
         public float music_volume = default_music_volume;
-        public float effects_volume = default_effects_voume;
+        public float effects_volume = default_effects_volume;
         public float music_volume_mod = 0.7f;
         public const int dm_start_round = 0;
         public const int max_score_limit = 10000;
@@ -34,9 +34,9 @@ namespace Papercraft_Monsters
         public bool unlocks_load_failed = false;
 
         public static float default_music_volume = 0.5f;
-        public static float default_effects_voume = 0.5f;
+        public static float default_effects_volume = 0.5f;
 
-        public decimal effects_volume_dec = (decimal)default_effects_voume;
+        public decimal effects_volume_dec = (decimal)default_effects_volume;
         public decimal music_volume_dec = (decimal)default_music_volume;
         /// <summary>
         /// The value steps through decimal so repeated steps such as 0.1 land on exact values; at
@@ -99,9 +99,9 @@ namespace Papercraft_Monsters
         }
         public void set_volume_defaults()
         {
-            effects_volume = default_effects_voume;
+            effects_volume = default_effects_volume;
             music_volume = default_music_volume;
-            effects_volume_dec = (decimal)default_effects_voume;
+            effects_volume_dec = (decimal)default_effects_volume;
             music_volume_dec = (decimal)default_music_volume;
         }
 
@@ -462,7 +462,7 @@ namespace Papercraft_Monsters
         public string storage_not_selected_message_part_three = "You can select a device in the options menu";
 
         public bool controls_screen = false;
-        public bool conrols_screen_accessed_from_pause_menu = false;
+        public bool controls_screen_accessed_from_pause_menu = false;
 
         public int dm_round = 0;
         public int score_limit = score_limit_default;

@@ -11,7 +11,7 @@ namespace Papercraft_Monsters
         /// Scales per-frame steps by real elapsed time. For example, 16.67 elapsed gives 16.67 *
         /// 0.06 ≈ 1.0, and 33.3 gives about 2.0.
         /// </summary>
-        public void upadate_elapsedtimeMod()
+        public void update_elapsedtimeMod()
         {
             elapsed_time_modifier = elapsed_since_last_update * time_mod;
         }
