@@ -474,7 +474,7 @@ namespace Papercraft_Monsters
                         }
                         else if (players[i].health > players[i].near_death_health)
                         {
-                            players[i].healthbar_col = players[i].injuered_color;
+                            players[i].healthbar_col = players[i].injured_color;
                         }
                         else
                         {

@@ -480,10 +480,10 @@ namespace Papercraft_Monsters
                     effect.DiffuseColor = new Vector3(1.0f, 1.0f, 1.0f);
 
                     //Apply position and rotation to the model, with Y being facing direction
-                    effect.World = Matrix.CreateFromYawPitchRoll(player.charcter_select_model_rot.Y + player.rot_model_offset.Y,
+                    effect.World = Matrix.CreateFromYawPitchRoll(player.character_select_model_rot.Y + player.rot_model_offset.Y,
                             player.rot_model_offset.X, player.rot_model_offset.Z)
                         * Matrix.CreateScale(player.scale)
-                        * Matrix.CreateTranslation(player.charcter_select_pos);
+                        * Matrix.CreateTranslation(player.character_select_pos);
                     effect.Projection = cam.cameraProjectionMatrix;
                     effect.View = cam.cameraViewMatrix;
 

@@ -42,9 +42,9 @@ namespace Papercraft_Monsters
                 player.controls.left.held_time = 0;
                 menu.selected--;
                 this.menu_click_lanrora.Play(this.info.effects_volume, 0f, 0f);
-                if (menu.charcater_select)
+                if (menu.character_select)
                 {
-                    player.reset_charcter_model_spin();
+                    player.reset_character_model_spin();
                 }
             }
             else if ((player.controls.right.just_pressed) || (player.controls.right.held_time >= info.menu_button_hold_time))
@@ -52,9 +52,9 @@ namespace Papercraft_Monsters
                 player.controls.right.held_time = 0;
                 menu.selected++;
                 this.menu_click_lanrora.Play(this.info.effects_volume, 0f, 0f);
-                if (menu.charcater_select)
+                if (menu.character_select)
                 {
-                    player.reset_charcter_model_spin();
+                    player.reset_character_model_spin();
                 }
             }
             // The selection wraps at both ends, so stepping up from the first item lands on the
@@ -69,7 +69,7 @@ namespace Papercraft_Monsters
             }
             // On the character screen the highlighted item is shown on the player straight away,
             // before it is confirmed.
-            if (menu.charcater_select)
+            if (menu.character_select)
             {
                 player.model = menu.selected;
             }
@@ -197,7 +197,7 @@ namespace Papercraft_Monsters
                     this.players[0].name = this.set_player_name(this.info.get_players_gamepad_number(0), out bool signedin);
                     this.players[0].signed_in = signedin;
                 }
-                else if (menu.charcater_select)
+                else if (menu.character_select)
                 {
                     // Items 0 to 3 can always be picked; items 4 and 5 only mark the player ready
                     // once their unlock is set, and any higher item never does.

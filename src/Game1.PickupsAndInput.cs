@@ -90,7 +90,7 @@ namespace Papercraft_Monsters
                             {
                                 players[i].display_inventory();
 
-                                players[i].rocket_laucher_picked_up = true;
+                                players[i].rocket_launcher_picked_up = true;
                                 players[i].weapons[3].player_has_weapon = true;
                                 players[i].weapons[3].ammo_out_of_clip += pickups[j].ammo_amount;
 

@@ -355,7 +355,7 @@ namespace Papercraft_Monsters
                             if (players[i].controls.start.just_pressed)
                             {
                                 players[player_num].activated = true;
-                                players[player_num].reset_charcter_model_spin();
+                                players[player_num].reset_character_model_spin();
                                 info.change_controller_assignment(info.get_players_gamepad_number(players[i].array_number), player_num);
                                 // The name is looked up from the gamepad now assigned to the slot,
                                 // so change_controller_assignment must run first.
@@ -417,7 +417,7 @@ namespace Papercraft_Monsters
                     // The camera and model spin are updated for all four slots every frame,
                     // whether or not the slot is active.
                     cams[i].pos = cams[i].character_select_pos;
-                    cams[i].rotationMatrix = Matrix.CreateFromYawPitchRoll(players[i].charcter_selct_cam_rot.Y, players[i].charcter_selct_cam_rot.X, 0);
+                    cams[i].rotationMatrix = Matrix.CreateFromYawPitchRoll(players[i].character_select_cam_rot.Y, players[i].character_select_cam_rot.X, 0);
 
                     players[i].spin_character_model();
                 }

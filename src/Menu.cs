@@ -19,7 +19,7 @@ namespace Papercraft_Monsters
         public Menu_item[] item = new Menu_item[max_items];
         public int selected = 0;
         public bool vertical = true;
-        public bool charcater_select = false;
+        public bool character_select = false;
 
         public bool accessed_from_pause_menu = false;
 
@@ -39,7 +39,7 @@ namespace Papercraft_Monsters
         {
             num_of_items = 6;
             vertical = false;
-            charcater_select = true;
+            character_select = true;
             
             
 

@@ -25,10 +25,10 @@ namespace Papercraft_Monsters
         public Vector3 dm_start_rot = Vector3.Zero; //which direction to face in deathmatch (Unused).
         public string name = name_default; // the players current name.
         public bool signed_in = false; // if the player has activated a slot and is currently signed in.
-        public Vector3 charcter_select_pos = new Vector3(0, 0, 20);
-        public Vector3 charcter_selct_cam_rot = Vector3.Zero;
-        public Vector3 charcter_selcet_model_rot_start = new Vector3(0.0f, 2.4415927f, 0);
-        public Vector3 charcter_select_model_rot = new Vector3(0, 2.9415927f, 0);
+        public Vector3 character_select_pos = new Vector3(0, 0, 20);
+        public Vector3 character_select_cam_rot = Vector3.Zero;
+        public Vector3 character_select_model_rot_start = new Vector3(0.0f, 2.4415927f, 0);
+        public Vector3 character_select_model_rot = new Vector3(0, 2.9415927f, 0);
 
         public bool ready = false; // if the player is ready to start a deathmatch battle.
         public bool activated = false; // if the player has pressed start on a free slot and is currently inputting a name.
@@ -109,7 +109,7 @@ namespace Papercraft_Monsters
         public int healthbar_thickness = 16; // how thick healthbar model is in pixels.
         public Color healthbar_col = Color.Green; // Player Currents' healthbar colour.
         public Color healthy_color = Color.Green; // Healthy healthbar colour.
-        public Color injuered_color = Color.Yellow; // injured healthbar colour.
+        public Color injured_color = Color.Yellow; // injured healthbar colour.
         public Color near_death_color = Color.Red; // near death healthbar colour.
         /// <summary>
         /// These thresholds are only stored here. Any colour switching based on them happens
@@ -157,7 +157,7 @@ namespace Papercraft_Monsters
         public bool pistol_picked_up = false; // true where the player has just picked up this weapon and will inform player via message.
         public bool assault_rifle_picked_up = false; // true where the player has just picked up this weapon and will inform player via message.
         public bool shotgun_picked_up = false; // true where the player has just picked up this weapon and will inform player via message.
-        public bool rocket_laucher_picked_up = false; // true where the player has just picked up this weapon and will inform player via message.
+        public bool rocket_launcher_picked_up = false; // true where the player has just picked up this weapon and will inform player via message.
         /// <summary>
         /// Static initializers run before instance ones, so this already reads 10 even though
         /// num_of_projectiles is declared further down.
@@ -289,9 +289,9 @@ namespace Papercraft_Monsters
         /// At a time_mod of 1 a vibration of 0.8 drops by 0.05 per tick and reaches zero in 16
         /// ticks. The value is clamped so it never goes negative.
         /// </summary>
-        public void update_vibrations(float time_mod_thing) // allmost should be obvious, but usually fades out over 20 main game ticks (1 tick = 1/60th of a second).
+        public void update_vibrations(float time_mod) // allmost should be obvious, but usually fades out over 20 main game ticks (1 tick = 1/60th of a second).
         {
-            vibration_power -= 0.05f * time_mod_thing;
+            vibration_power -= 0.05f * time_mod;
             if (vibration_power <= 0) vibration_power = 0;
         }
 
@@ -307,9 +307,9 @@ namespace Papercraft_Monsters
             name = name_default;
         }
 
-        public void reset_charcter_model_spin() // currently used for making a character spin (name select menu).
+        public void reset_character_model_spin() // currently used for making a character spin (name select menu).
         {
-            charcter_select_model_rot = charcter_selcet_model_rot_start;
+            character_select_model_rot = character_select_model_rot_start;
         }
 
         /// <summary>
@@ -318,10 +318,10 @@ namespace Papercraft_Monsters
         /// </summary>
         public void spin_character_model() // used for if a player is selecting a name and will spin their characcter model around.
         {
-            charcter_select_model_rot.Y += 0.020f;
-            if (charcter_select_model_rot.Y >= MathHelper.TwoPi)
+            character_select_model_rot.Y += 0.020f;
+            if (character_select_model_rot.Y >= MathHelper.TwoPi)
             {
-                charcter_select_model_rot.Y = 0;
+                character_select_model_rot.Y = 0;
             }
         }
         /// <summary>
@@ -334,7 +334,7 @@ namespace Papercraft_Monsters
             pistol_picked_up = false;
             assault_rifle_picked_up = false;
             shotgun_picked_up = false;
-            rocket_laucher_picked_up = false;
+            rocket_launcher_picked_up = false;
             display_inventory_time_remaining = 0;
 
             for (int i = 0; i < num_of_weapon_types; i++)
@@ -632,7 +632,7 @@ namespace Papercraft_Monsters
                     pistol_picked_up = false; // reset all picked up weapons.
                     assault_rifle_picked_up = false;
                     shotgun_picked_up = false;
-                    rocket_laucher_picked_up = false;
+                    rocket_launcher_picked_up = false;
                 }
             }
 
