@@ -1064,7 +1064,7 @@ namespace Papercraft_Monsters
             Vector3 vec;
             Vector3 pos;
 
-            if (player.weapons[player.weapon_equiped].time_until_fire_ready <= 0)
+            if (player.weapons[player.weapon_equipped].time_until_fire_ready <= 0)
             {
                 // Yaw is turned half a circle and pitch is negated so that Forward maps onto the
                 // view direction.
@@ -1086,20 +1086,20 @@ namespace Papercraft_Monsters
                         player.projectiles[counter].vector = vec;
                         player.projectiles[counter].rotation = player.rot;
                         player.projectiles[counter].fired = true;
-                        player.projectiles[counter].direct_damage = player.weapons[player.weapon_equiped].direct_damage;
-                        player.projectiles[counter].splash_damage = player.weapons[player.weapon_equiped].splash_damage;
+                        player.projectiles[counter].direct_damage = player.weapons[player.weapon_equipped].direct_damage;
+                        player.projectiles[counter].splash_damage = player.weapons[player.weapon_equipped].splash_damage;
                         // The player's index is passed to the projectile as its parent.
                         player.projectiles[counter].fire(player.array_number);
 
-                        weapons_fire[player.weapons[player.weapon_equiped].fire_sound].Play(info.effects_volume, 0.0f, 0.0f);
-                        player.add_vibration(player.weapons[player.weapon_equiped].vibration_power);
+                        weapons_fire[player.weapons[player.weapon_equipped].fire_sound].Play(info.effects_volume, 0.0f, 0.0f);
+                        player.add_vibration(player.weapons[player.weapon_equipped].vibration_power);
                         break;
                     }
                 }
 
                 // just_fired is set whenever the weapon was ready, even if no free projectile slot
                 // was found.
-                player.weapons[player.weapon_equiped].just_fired = true;
+                player.weapons[player.weapon_equipped].just_fired = true;
             }
         }
     }

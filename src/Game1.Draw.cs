@@ -120,13 +120,13 @@ namespace Papercraft_Monsters
                             {
                                 if (dev_mode.draw_weapon)
                                 {
-                                    drawWeapon_view_mdl(players[j].weapons[players[j].weapon_equiped], cams[i]);
+                                    drawWeapon_view_mdl(players[j].weapons[players[j].weapon_equipped], cams[i]);
                                 }
                             }
                             else
                             {
                                 //Other guns or gun
-                                drawWeapon_external_mdl(players[j].weapons[players[j].weapon_equiped], cams[i]);
+                                drawWeapon_external_mdl(players[j].weapons[players[j].weapon_equipped], cams[i]);
 
 
                             }
@@ -504,8 +504,8 @@ namespace Papercraft_Monsters
                             #region Clip and Ammo count
                             // Ammo reads as "reserve : clip" for the equipped weapon, centred on
                             // the viewport the same way as the streak count.
-                            spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equiped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equiped].ammo_in_clip,
-                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equiped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equiped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y + cams[i].vport.Height * healthbar_pos_def + players[i].healthbar_thickness + 2),
+                            spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip,
+                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y + cams[i].vport.Height * healthbar_pos_def + players[i].healthbar_thickness + 2),
                                     Color.Red);
                             #endregion
                         }
@@ -518,8 +518,8 @@ namespace Papercraft_Monsters
                                 (int)cams[i].center_screen.Y - (int)(cams[i].vport.Height * healthbar_pos_def) - players[i].healthbar_thickness, players[i].health / 2, players[i].healthbar_thickness), players[i].healthbar_col);
 
                             #region Clip and Ammo count
-                            spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equiped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equiped].ammo_in_clip,
-                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equiped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equiped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y - (cams[i].vport.Height * healthbar_pos_def + sFont1.LineSpacing + 2 + players[i].healthbar_thickness)),
+                            spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip,
+                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y - (cams[i].vport.Height * healthbar_pos_def + sFont1.LineSpacing + 2 + players[i].healthbar_thickness)),
                                     Color.Red);
                             #endregion
                         }

@@ -576,32 +576,32 @@ namespace Papercraft_Monsters
 
                     this.cams[player].rotationMatrix = Matrix.CreateFromYawPitchRoll(this.players[player].rot.Y, this.players[player].rot.X, 0.0f);
 
-                    this.players[player].weapons[players[player].weapon_equiped].pos_view_mdl = get_pistol_pos_view_mdl(this.players[player], this.cams[player]);
+                    this.players[player].weapons[players[player].weapon_equipped].pos_view_mdl = get_pistol_pos_view_mdl(this.players[player], this.cams[player]);
 
-                    this.players[player].weapons[players[player].weapon_equiped].pos_external_mdl = get_pistol_pos_external_mdl(this.players[player], this.cams[player]);
+                    this.players[player].weapons[players[player].weapon_equipped].pos_external_mdl = get_pistol_pos_external_mdl(this.players[player], this.cams[player]);
 
-                    this.players[player].weapons[players[player].weapon_equiped].muzzle_pos_view_mdl = get_muzzle_flash_pos(this.players[player], this.cams[player]);
+                    this.players[player].weapons[players[player].weapon_equipped].muzzle_pos_view_mdl = get_muzzle_flash_pos(this.players[player], this.cams[player]);
 
-                    this.players[player].weapons[players[player].weapon_equiped].muzzle_pos_external = get_muzzle_flash_pos_external(this.players[player], this.cams[player]);
+                    this.players[player].weapons[players[player].weapon_equipped].muzzle_pos_external = get_muzzle_flash_pos_external(this.players[player], this.cams[player]);
 
-                    this.players[player].weapons[players[player].weapon_equiped].rotation.Y = this.players[player].rot.Y - MathHelper.ToRadians(90f);
-                    this.players[player].weapons[players[player].weapon_equiped].rotation.X = this.players[player].rot.X - MathHelper.ToRadians(90f);
+                    this.players[player].weapons[players[player].weapon_equipped].rotation.Y = this.players[player].rot.Y - MathHelper.ToRadians(90f);
+                    this.players[player].weapons[players[player].weapon_equipped].rotation.X = this.players[player].rot.X - MathHelper.ToRadians(90f);
 
-                    this.players[player].weapons[players[player].weapon_equiped].rotation = this.players[player].rot;
+                    this.players[player].weapons[players[player].weapon_equipped].rotation = this.players[player].rot;
 
-                    this.players[player].weapons[players[player].weapon_equiped].rotation.X -= MathHelper.ToRadians(90f);
-                    this.players[player].weapons[players[player].weapon_equiped].rotation.Z -= MathHelper.ToRadians(90f);
+                    this.players[player].weapons[players[player].weapon_equipped].rotation.X -= MathHelper.ToRadians(90f);
+                    this.players[player].weapons[players[player].weapon_equipped].rotation.Z -= MathHelper.ToRadians(90f);
 
                     // Weapon switching is blocked during a change or a reload, so a D-pad press
                     // then is ignored rather than queued.
-                    if (!this.players[player].changing_weapon && !this.players[player].weapons[players[player].weapon_equiped].reloading)
+                    if (!this.players[player].changing_weapon && !this.players[player].weapons[players[player].weapon_equipped].reloading)
                     {
                         if (currentState[player].DPad.Up == ButtonState.Pressed)
                         {
                             players[player].display_inventory();
                             // Pressing the D-pad for the weapon already equipped still shows the
                             // inventory but does not start a change.
-                            if (players[player].weapon_equiped != 0)
+                            if (players[player].weapon_equipped != 0)
                             {
                                 this.players[player].change_weapon(0);
                             }
@@ -609,7 +609,7 @@ namespace Papercraft_Monsters
                         else if (currentState[player].DPad.Right == ButtonState.Pressed)
                         {
                             players[player].display_inventory();
-                            if (players[player].weapon_equiped != 1)
+                            if (players[player].weapon_equipped != 1)
                             {
                                 this.players[player].change_weapon(1);
                             }
@@ -617,7 +617,7 @@ namespace Papercraft_Monsters
                         else if (currentState[player].DPad.Down == ButtonState.Pressed)
                         {
                             players[player].display_inventory();
-                            if (players[player].weapon_equiped != 2)
+                            if (players[player].weapon_equipped != 2)
                             {
                                 this.players[player].change_weapon(2);
                             }
@@ -625,7 +625,7 @@ namespace Papercraft_Monsters
                         else if (currentState[player].DPad.Left == ButtonState.Pressed)
                         {
                             players[player].display_inventory();
-                            if (players[player].weapon_equiped != 3)
+                            if (players[player].weapon_equipped != 3)
                             {
                                 this.players[player].change_weapon(3);
                             }
@@ -648,15 +648,15 @@ namespace Papercraft_Monsters
                         // half-way point, because right_trig_pulled stays true while it is held;
                         // fully automatic weapons skip that check and fire every frame the trigger
                         // is held.
-                        if (!(players[player].right_trig_pulled && (players[player].weapons[players[player].weapon_equiped].fully_automatic == false)))
+                        if (!(players[player].right_trig_pulled && (players[player].weapons[players[player].weapon_equipped].fully_automatic == false)))
                         {
-                            if (!((players[player].weapons[players[player].weapon_equiped].reloading == true) || (players[player].weapons[players[player].weapon_equiped].ammo_in_clip <= 0) || players[player].changing_weapon))
+                            if (!((players[player].weapons[players[player].weapon_equipped].reloading == true) || (players[player].weapons[players[player].weapon_equipped].ammo_in_clip <= 0) || players[player].changing_weapon))
                             {
-                                if (players[player].weapons[players[player].weapon_equiped].projectile_weapon)
+                                if (players[player].weapons[players[player].weapon_equipped].projectile_weapon)
                                 {
                                     fire_projectile(players[player], cams[player]);
                                 }
-                                else if (players[player].weapons[players[player].weapon_equiped].shotgun)
+                                else if (players[player].weapons[players[player].weapon_equipped].shotgun)
                                 {
                                     if (dev_mode.shotgun_altfiremethod)
                                     {
@@ -693,9 +693,9 @@ namespace Papercraft_Monsters
                             // A reload can only start when the weapon is not already reloading, no
                             // weapon change is under way, and there is spare ammunition outside
                             // the clip.
-                            if (!((players[player].weapons[players[player].weapon_equiped].reloading == true) || (players[player].changing_weapon == true) || (players[player].weapons[players[player].weapon_equiped].ammo_out_of_clip <= 0)))
+                            if (!((players[player].weapons[players[player].weapon_equipped].reloading == true) || (players[player].changing_weapon == true) || (players[player].weapons[players[player].weapon_equipped].ammo_out_of_clip <= 0)))
                             {
-                                players[player].weapons[players[player].weapon_equiped].start_reload();
+                                players[player].weapons[players[player].weapon_equipped].start_reload();
                             }
                         }
                         players[player].X_pressed = true;
@@ -707,13 +707,13 @@ namespace Papercraft_Monsters
 
                     // The reload sound flag is cleared right after playing, so each reload plays
                     // its sound once even though this check runs every frame.
-                    if (players[player].weapons[players[player].weapon_equiped].play_reload_sound)
+                    if (players[player].weapons[players[player].weapon_equipped].play_reload_sound)
                     {
-                        weapons_reload[players[player].weapons[players[player].weapon_equiped].reload_sound].Play(info.effects_volume, 0, 0);
-                        players[player].weapons[players[player].weapon_equiped].play_reload_sound = false;
+                        weapons_reload[players[player].weapons[players[player].weapon_equipped].reload_sound].Play(info.effects_volume, 0, 0);
+                        players[player].weapons[players[player].weapon_equipped].play_reload_sound = false;
                     }
 
-                    players[player].weapons[players[player].weapon_equiped].update(time.elapsed_time_modifier);
+                    players[player].weapons[players[player].weapon_equipped].update(time.elapsed_time_modifier);
 
                     if ((count_num_of_enemies_around_point(players[player].position, players[player].bomb_max_scale) >= players[player].nearby_enemies_min_number_warning) && (players[player].num_of_bombs >= 1))
                     {

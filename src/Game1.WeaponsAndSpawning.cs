@@ -21,11 +21,11 @@ namespace Papercraft_Monsters
         /// </summary>
         private void fire_shotgun_alt(Player player, Camera camera)
         {
-            if (player.weapons[player.weapon_equiped].time_until_fire_ready <= 0)
+            if (player.weapons[player.weapon_equipped].time_until_fire_ready <= 0)
             {
-                weapons_fire[player.weapons[player.weapon_equiped].fire_sound].Play(info.effects_volume, 0f, 0f);
-                player.weapons[player.weapon_equiped].just_fired = true;
-                player.add_vibration(player.weapons[player.weapon_equiped].vibration_power);
+                weapons_fire[player.weapons[player.weapon_equipped].fire_sound].Play(info.effects_volume, 0f, 0f);
+                player.weapons[player.weapon_equipped].just_fired = true;
+                player.add_vibration(player.weapons[player.weapon_equipped].vibration_power);
 
                 // Distance along the aim line covered by the spheres so far.
                 float step_blast_radius = 0.0f;
@@ -34,21 +34,21 @@ namespace Papercraft_Monsters
                 Matrix gun_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + MathHelper.Pi, -player.rot.X, 0);
                 Vector3 norm_gun_mat = Vector3.Normalize(Vector3.Transform(Vector3.Forward, gun_mat));
 
-                player.weapons[player.weapon_equiped].blast_area_of_effect.Radius =
-                    player.weapons[player.weapon_equiped].start_shotgun_blast_radius;
-                player.weapons[player.weapon_equiped].blast_area_of_effect.Center =
-                    camera.pos + norm_gun_mat * player.weapons[player.weapon_equiped].blast_area_of_effect.Radius;
+                player.weapons[player.weapon_equipped].blast_area_of_effect.Radius =
+                    player.weapons[player.weapon_equipped].start_shotgun_blast_radius;
+                player.weapons[player.weapon_equipped].blast_area_of_effect.Center =
+                    camera.pos + norm_gun_mat * player.weapons[player.weapon_equipped].blast_area_of_effect.Radius;
 
                 // March a sphere down the aim line until the travelled distance reaches the
                 // weapon's range. Each monster inside a sphere is damaged again for every step
                 // that overlaps it, so a large monster can be hit several times by one shot.
-                while (step_blast_radius < player.weapons[player.weapon_equiped].range)
+                while (step_blast_radius < player.weapons[player.weapon_equipped].range)
                 {
                     for (int i = 0; i < 50; i++)
                     {
                         if (monsters[i].alive && monsters[i].health > 0)
                         {
-                            if (player.weapons[player.weapon_equiped].blast_area_of_effect.Intersects(monsters[i].hitboxAABB))
+                            if (player.weapons[player.weapon_equipped].blast_area_of_effect.Intersects(monsters[i].hitboxAABB))
                             {
                                 bullet_hit = true;
                                 // This is overwritten on every hit, so after the loop it holds the
@@ -56,20 +56,20 @@ namespace Papercraft_Monsters
                                 // one.
                                 player.distance_from_last_hit_target = step_blast_radius;
 
-                                if (step_blast_radius > player.weapons[player.weapon_equiped].damage_fall_off_start)
+                                if (step_blast_radius > player.weapons[player.weapon_equipped].damage_fall_off_start)
                                 {
                                     // Fall-off grows linearly with the distance past the start
                                     // point. With a rate of 2, a start of 10 and a distance of 15,
                                     // the loss is 10, so a direct damage of 25 deals 15.
-                                    float damage_fall_off_total = ((player.weapons[player.weapon_equiped].damage_fall_off_rate) *
-                                       (step_blast_radius - player.weapons[player.weapon_equiped].damage_fall_off_start));
+                                    float damage_fall_off_total = ((player.weapons[player.weapon_equipped].damage_fall_off_rate) *
+                                       (step_blast_radius - player.weapons[player.weapon_equipped].damage_fall_off_start));
 
                                     // When the fall-off reaches or passes the direct damage,
                                     // nothing is dealt and the hit flag stays unset. The cast
                                     // truncates, so a loss of 9.9 counts as 9.
-                                    if (player.weapons[player.weapon_equiped].direct_damage > (int)(damage_fall_off_total))
+                                    if (player.weapons[player.weapon_equipped].direct_damage > (int)(damage_fall_off_total))
                                     {
-                                        monsters[i].health -= (player.weapons[player.weapon_equiped].direct_damage - (int)(damage_fall_off_total));
+                                        monsters[i].health -= (player.weapons[player.weapon_equipped].direct_damage - (int)(damage_fall_off_total));
                                         monsters[i].hit = true;
 
                                         if (monsters[i].health <= 0)
@@ -82,7 +82,7 @@ namespace Papercraft_Monsters
                                 }
                                 else
                                 {
-                                    monsters[i].health -= player.weapons[player.weapon_equiped].direct_damage;
+                                    monsters[i].health -= player.weapons[player.weapon_equipped].direct_damage;
                                     monsters[i].hit = true;
 
                                     if (monsters[i].health <= 0)
@@ -99,14 +99,14 @@ namespace Papercraft_Monsters
                     // Advance by the current sphere radius before it is resized, so each sphere
                     // starts where the previous one ended. With a start radius of 0.5 and range
                     // 20, the march covers at least 20 units in steps of 0.5 or more.
-                    step_blast_radius += player.weapons[player.weapon_equiped].blast_area_of_effect.Radius;
+                    step_blast_radius += player.weapons[player.weapon_equipped].blast_area_of_effect.Radius;
                     // The sphere is resized from the distance travelled so far, so the blast can
                     // widen as it moves away from the camera.
-                    player.weapons[player.weapon_equiped].update_shotgun_blast_radius(step_blast_radius);
+                    player.weapons[player.weapon_equipped].update_shotgun_blast_radius(step_blast_radius);
                     // Move the centre forward by the new radius, so consecutive spheres touch
                     // along the aim direction.
-                    player.weapons[player.weapon_equiped].blast_area_of_effect.Center +=
-                        norm_gun_mat * player.weapons[player.weapon_equiped].blast_area_of_effect.Radius;
+                    player.weapons[player.weapon_equipped].blast_area_of_effect.Center +=
+                        norm_gun_mat * player.weapons[player.weapon_equipped].blast_area_of_effect.Radius;
                 }
             }
         }
@@ -117,22 +117,22 @@ namespace Papercraft_Monsters
         /// </summary>
         private void fire_shotgun(Player player, Camera camera)
         {
-            if (player.weapons[player.weapon_equiped].time_until_fire_ready <= 0)
+            if (player.weapons[player.weapon_equipped].time_until_fire_ready <= 0)
             {
-                weapons_fire[player.weapons[player.weapon_equiped].fire_sound].Play(info.effects_volume, 0f, 0f);
-                player.add_vibration(player.weapons[player.weapon_equiped].vibration_power);
+                weapons_fire[player.weapons[player.weapon_equipped].fire_sound].Play(info.effects_volume, 0f, 0f);
+                player.add_vibration(player.weapons[player.weapon_equipped].vibration_power);
 
-                for (int j = 0; j < player.weapons[player.weapon_equiped].num_of_pellets; j++)
+                for (int j = 0; j < player.weapons[player.weapon_equipped].num_of_pellets; j++)
                 {
                     // The pellet offset is added to the player's rotation before the Pi flip.
                     // pellets_offset must hold at least num_of_pellets entries.
-                    Matrix gun_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + player.weapons[player.weapon_equiped].pellets_offset[j].Y + MathHelper.Pi,
-                        -(player.rot.X + player.weapons[player.weapon_equiped].pellets_offset[j].X), 0);
+                    Matrix gun_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + player.weapons[player.weapon_equipped].pellets_offset[j].Y + MathHelper.Pi,
+                        -(player.rot.X + player.weapons[player.weapon_equipped].pellets_offset[j].X), 0);
                     Vector3 norm_gun_mat = Vector3.Normalize(Vector3.Transform(Vector3.Forward, gun_mat));
 
                     // The ray runs from the camera to the point at full range. The hit test works
                     // on this segment rather than on an infinite line.
-                    Vector3 ray = camera.pos + norm_gun_mat * player.weapons[player.weapon_equiped].range;
+                    Vector3 ray = camera.pos + norm_gun_mat * player.weapons[player.weapon_equipped].range;
 
                     Vector3 result1, result2;
 
@@ -175,14 +175,14 @@ namespace Papercraft_Monsters
                                 bullet_hit = true;
                                 player.distance_from_last_hit_target = dist2;
 
-                                if (dist2 > player.weapons[player.weapon_equiped].damage_fall_off_start)
+                                if (dist2 > player.weapons[player.weapon_equipped].damage_fall_off_start)
                                 {
-                                    float damage_fall_off_total = ((player.weapons[player.weapon_equiped].damage_fall_off_rate) *
-                                       (dist2 - player.weapons[player.weapon_equiped].damage_fall_off_start));
+                                    float damage_fall_off_total = ((player.weapons[player.weapon_equipped].damage_fall_off_rate) *
+                                       (dist2 - player.weapons[player.weapon_equipped].damage_fall_off_start));
 
-                                    if (player.weapons[player.weapon_equiped].direct_damage > (int)(damage_fall_off_total))
+                                    if (player.weapons[player.weapon_equipped].direct_damage > (int)(damage_fall_off_total))
                                     {
-                                        monsters[i].health -= (player.weapons[player.weapon_equiped].direct_damage - (int)(damage_fall_off_total));
+                                        monsters[i].health -= (player.weapons[player.weapon_equipped].direct_damage - (int)(damage_fall_off_total));
                                         monsters[i].hit = true;
 
                                         if (monsters[i].health <= 0)
@@ -195,7 +195,7 @@ namespace Papercraft_Monsters
                                 }
                                 else
                                 {
-                                    monsters[i].health -= player.weapons[player.weapon_equiped].direct_damage;
+                                    monsters[i].health -= player.weapons[player.weapon_equipped].direct_damage;
                                     monsters[i].hit = true;
 
                                     if (monsters[i].health <= 0)
@@ -233,14 +233,14 @@ namespace Papercraft_Monsters
                                     bullet_hit = true;
                                     player.distance_from_last_hit_target = dist2;
 
-                                    if (dist2 > player.weapons[player.weapon_equiped].damage_fall_off_start)
+                                    if (dist2 > player.weapons[player.weapon_equipped].damage_fall_off_start)
                                     {
-                                        float damage_fall_off_total = ((player.weapons[player.weapon_equiped].damage_fall_off_rate) *
-                                           (dist2 - player.weapons[player.weapon_equiped].damage_fall_off_start));
+                                        float damage_fall_off_total = ((player.weapons[player.weapon_equipped].damage_fall_off_rate) *
+                                           (dist2 - player.weapons[player.weapon_equipped].damage_fall_off_start));
 
-                                        if (player.weapons[player.weapon_equiped].direct_damage > (int)(damage_fall_off_total))
+                                        if (player.weapons[player.weapon_equipped].direct_damage > (int)(damage_fall_off_total))
                                         {
-                                            players[i].health -= (player.weapons[player.weapon_equiped].direct_damage - (int)(damage_fall_off_total));
+                                            players[i].health -= (player.weapons[player.weapon_equipped].direct_damage - (int)(damage_fall_off_total));
                                             players[i].hit = true;
 
                                             if (players[i].health <= 0)
@@ -251,7 +251,7 @@ namespace Papercraft_Monsters
                                     }
                                     else
                                     {
-                                        players[i].health -= player.weapons[player.weapon_equiped].direct_damage;
+                                        players[i].health -= player.weapons[player.weapon_equipped].direct_damage;
                                         players[i].hit = true;
 
                                         if (players[i].health <= 0)
@@ -267,7 +267,7 @@ namespace Papercraft_Monsters
 
                 // just_fired is set after all pellets are done, and only when the weapon was
                 // ready.
-                player.weapons[player.weapon_equiped].just_fired = true;
+                player.weapons[player.weapon_equipped].just_fired = true;
             }
         }
         /// <summary>
@@ -318,15 +318,15 @@ namespace Papercraft_Monsters
         /// </summary>
         private void fire_weapon(Player player, Camera camera)
         {
-            if (player.weapons[player.weapon_equiped].time_until_fire_ready <= 0)
+            if (player.weapons[player.weapon_equipped].time_until_fire_ready <= 0)
             {
-                weapons_fire[player.weapons[player.weapon_equiped].fire_sound].Play(info.effects_volume, 0f, 0f);
+                weapons_fire[player.weapons[player.weapon_equipped].fire_sound].Play(info.effects_volume, 0f, 0f);
                 Matrix gun_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + MathHelper.Pi, -player.rot.X, 0);
-                player.add_vibration(player.weapons[player.weapon_equiped].vibration_power);
+                player.add_vibration(player.weapons[player.weapon_equipped].vibration_power);
 
                 Vector3 norm_gun_mat = Vector3.Normalize(Vector3.Transform(Vector3.Forward, gun_mat));
 
-                Vector3 ray = camera.pos + norm_gun_mat * player.weapons[player.weapon_equiped].range;
+                Vector3 ray = camera.pos + norm_gun_mat * player.weapons[player.weapon_equipped].range;
 
                 bool hit = false;
                 int monster_id = 0, player_id = 0;
@@ -441,7 +441,7 @@ namespace Papercraft_Monsters
                         // no damage.
                         if (dev_mode.players_can_hurt_each_other)
                         {
-                            players[player_id].health -= player.weapons[player.weapon_equiped].direct_damage;
+                            players[player_id].health -= player.weapons[player.weapon_equipped].direct_damage;
                             players[player_id].hit = true;
 
                             if (players[player_id].health <= 0)
@@ -452,7 +452,7 @@ namespace Papercraft_Monsters
                     }
                     else
                     {
-                        monsters[monster_id].health -= player.weapons[player.weapon_equiped].direct_damage;
+                        monsters[monster_id].health -= player.weapons[player.weapon_equipped].direct_damage;
                         monsters[monster_id].hit = true;
                         player.distance_from_last_hit_target = closest;
 
@@ -465,7 +465,7 @@ namespace Papercraft_Monsters
                     }
                 }
 
-                player.weapons[player.weapon_equiped].just_fired = true;
+                player.weapons[player.weapon_equipped].just_fired = true;
             }
         }
         #endregion
@@ -493,10 +493,10 @@ namespace Papercraft_Monsters
         private Vector3 get_pistol_pos_view_mdl(Player player, Camera camera)
         {
             Matrix cam_rot = Matrix.CreateFromYawPitchRoll(player.rot.Y, player.rot.X +
-                player.weapons[player.weapon_equiped].reload_and_change_offset, 0);
+                player.weapons[player.weapon_equipped].reload_and_change_offset, 0);
 
-            return camera.pos + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equiped].rot_offset_view_mdl, cam_rot)) *
-                -player.weapons[player.weapon_equiped].offset_view_mdl;
+            return camera.pos + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equipped].rot_offset_view_mdl, cam_rot)) *
+                -player.weapons[player.weapon_equipped].offset_view_mdl;
         }
         /// <summary>
         /// Same placement as the view-model gun, but it uses the muzzle offsets so the flash lands
@@ -505,10 +505,10 @@ namespace Papercraft_Monsters
         private Vector3 get_muzzle_flash_pos(Player player, Camera camera)
         {
             Matrix cam_rot = Matrix.CreateFromYawPitchRoll(player.rot.Y, player.rot.X +
-               player.weapons[player.weapon_equiped].reload_and_change_offset, 0);
+               player.weapons[player.weapon_equipped].reload_and_change_offset, 0);
 
             return camera.pos + Vector3.Normalize
-                (Vector3.Transform(player.weapons[player.weapon_equiped].muzzle_rot_offset_view_mdl, cam_rot)) * -player.weapons[player.weapon_equiped].muzzle_offset;
+                (Vector3.Transform(player.weapons[player.weapon_equipped].muzzle_rot_offset_view_mdl, cam_rot)) * -player.weapons[player.weapon_equipped].muzzle_offset;
         }
         /// <summary>
         /// External model: the weapon height offset is added first, then the rotated offset. There
@@ -518,15 +518,15 @@ namespace Papercraft_Monsters
         {
             Matrix cam_rot = Matrix.CreateFromYawPitchRoll(player.rot.Y, player.rot.X, 0);
 
-            return camera.pos + new Vector3(0.0f, player.weapons[player.weapon_equiped].height_offset_external, 0.0f) 
-                + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equiped].rot_offset_external_mdl, cam_rot)) * -player.weapons[player.weapon_equiped].offset_external_mdl;
+            return camera.pos + new Vector3(0.0f, player.weapons[player.weapon_equipped].height_offset_external, 0.0f) 
+                + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equipped].rot_offset_external_mdl, cam_rot)) * -player.weapons[player.weapon_equipped].offset_external_mdl;
         }
         private Vector3 get_muzzle_flash_pos_external(Player player, Camera camera)
         {
             Matrix cam_rot = Matrix.CreateFromYawPitchRoll(player.rot.Y, player.rot.X, 0);
 
-            return camera.pos + new Vector3(0.0f, player.weapons[player.weapon_equiped].height_offset_external, 0.0f) 
-                + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equiped].muzzle_rot_offset_external_mdl, cam_rot)) * -player.weapons[player.weapon_equiped].muzzle_offset_external;
+            return camera.pos + new Vector3(0.0f, player.weapons[player.weapon_equipped].height_offset_external, 0.0f) 
+                + Vector3.Normalize(Vector3.Transform(player.weapons[player.weapon_equipped].muzzle_rot_offset_external_mdl, cam_rot)) * -player.weapons[player.weapon_equipped].muzzle_offset_external;
         }
 
         /// <summary>

@@ -131,7 +131,7 @@ namespace Papercraft_Monsters
         public Vector3 large_offset_max = new Vector3(5, 6, 5);
         public Vector3 large_offset_min = new Vector3(-5, -4, -5);
         public BoundingBox large_box = new BoundingBox();
-        public int weapon_equiped = 0; // the position to select from the weapons array (which weapon the player is holding).
+        public int weapon_equipped = 0; // the position to select from the weapons array (which weapon the player is holding).
         public int next_selected_weapon = 0; // new weapon to select if requested with the D-pad. will not switch until current weapons reload timer has finished.
         public bool changing_weapon = false; // if the player has requested to change weapons and will soon change.
        
@@ -342,7 +342,7 @@ namespace Papercraft_Monsters
                 weapons[i].reset_to_start_values(); // spawn at whatever ammo amounts for current level.
                 // Inside the loop this assignment repeats, but the result is the same: the first
                 // weapon is always selected.
-                weapon_equiped = 0; // always hold pistol at start.
+                weapon_equipped = 0; // always hold pistol at start.
             } 
         }
 
@@ -516,7 +516,7 @@ namespace Papercraft_Monsters
                 changing_weapon = true;
                 // The actual switch is deferred. update() completes it once the current weapon
                 // reports lowered.
-                weapons[weapon_equiped].lower_weapon_for_weapon_change();
+                weapons[weapon_equipped].lower_weapon_for_weapon_change();
             }
         }
 
@@ -612,10 +612,10 @@ namespace Papercraft_Monsters
                 // This waits on the current weapon's lowered flag, which
                 // lower_weapon_for_weapon_change() starts. Only once it is set does the index
                 // switch and the new weapon reload.
-                if (weapons[weapon_equiped].lowered) // timer is elapsed so:           |
+                if (weapons[weapon_equipped].lowered) // timer is elapsed so:           |
                 {
-                    weapons[weapon_equiped].reset_reload_and_weapon_change_stuff(); //  // change weapons.
-                    weapon_equiped = next_selected_weapon; //                             |
+                    weapons[weapon_equipped].reset_reload_and_weapon_change_stuff(); //  // change weapons.
+                    weapon_equipped = next_selected_weapon; //                             |
                     weapons[next_selected_weapon].reload(); //                            |
                     changing_weapon = false; // reack to keep calling this logic ------+
                 }

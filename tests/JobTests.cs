@@ -202,7 +202,7 @@ public class JobTests
                 Assert.Equal(239, play.players[0].weapons[0].ammo_out_of_clip);
                 play.players[0].weapons[1].player_has_weapon = true;
             })
-            .Press(Buttons.DPadRight).Until(() => play.players[0].weapon_equiped == 1);
+            .Press(Buttons.DPadRight).Until(() => play.players[0].weapon_equipped == 1);
         Assert.True(play.Run());
     }
 
@@ -221,7 +221,7 @@ public class JobTests
                 play.players[0].weapons[3].player_has_weapon = true;
                 play.players[0].weapons[3].ammo_in_clip = 4;
             })
-            .Press(Buttons.DPadLeft).Until(() => play.players[0].weapon_equiped == 3 && !play.players[0].weapons[3].reloading)
+            .Press(Buttons.DPadLeft).Until(() => play.players[0].weapon_equipped == 3 && !play.players[0].weapons[3].reloading)
             .Place(2, new Vector3(0, 4, 80)).Place(3, new Vector3(8, 4, 80))
             .Press(Buttons.RightTrigger).Until(() => !play.monsters[2].alive && !play.monsters[3].alive)
             .Do(() => Assert.Equal(4, play.players[0].total_kills));

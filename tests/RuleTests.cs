@@ -327,7 +327,7 @@ public class GameRules
             Player second = play.players[1];
             second.weapons[3].player_has_weapon = true;
             second.weapons[3].ammo_in_clip = 4;
-            second.weapon_equiped = 3;
+            second.weapon_equipped = 3;
         })
         .Place(0, new Vector3(10, 4, 40)).Do(() => play.monsters[0].player_target = 1)
         .Press(Buttons.RightTrigger, 1).Until(() => !play.monsters[0].alive)
