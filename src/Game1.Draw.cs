@@ -387,7 +387,7 @@ namespace Papercraft_Monsters
                         // zero.
                         if (players[i].display_inventory_time_remaining > 0)
                         {
-                            spriteBatch.Draw(dpad_cross.tex, dpad_cross.get_centered_absoloute_offset_pic_box(cams[i].vport), Color.White);
+                            spriteBatch.Draw(dpad_cross.tex, dpad_cross.get_centered_absolute_offset_pic_box(cams[i].vport), Color.White);
 
                             for (int j = 0; j < 4; j++)
                             {
@@ -396,12 +396,12 @@ namespace Papercraft_Monsters
                                 // owned are not drawn at all.
                                 if (players[i].next_selected_weapon == j)
                                 {
-                                    spriteBatch.Draw(weapon_graphics[j].tex, weapon_graphics[j].get_centered_absoloute_offset_pic_box(cams[i].vport),
+                                    spriteBatch.Draw(weapon_graphics[j].tex, weapon_graphics[j].get_centered_absolute_offset_pic_box(cams[i].vport),
                                         new Color(1.0f,0.5f,0f, 0.7f));
                                 }
                                 else if (players[i].weapons[j].player_has_weapon == true)
                                 {
-                                    spriteBatch.Draw(weapon_graphics[j].tex, weapon_graphics[j].get_centered_absoloute_offset_pic_box(cams[i].vport),
+                                    spriteBatch.Draw(weapon_graphics[j].tex, weapon_graphics[j].get_centered_absolute_offset_pic_box(cams[i].vport),
                                         new Color(0.5f, 0.5f, 0.5f, 0.5f));
                                 }
                                 
@@ -836,7 +836,7 @@ namespace Papercraft_Monsters
                 // storage message, never both.
                 if (info.display_storage_not_selected_message == false)
                 {
-                    spriteBatch.Draw(press_start.tex, press_start.get_absoloute_pulsing_pic_box(defaultviewport), Color.Yellow);
+                    spriteBatch.Draw(press_start.tex, press_start.get_absolute_pulsing_pic_box(defaultviewport), Color.Yellow);
                 }
                 else
                 {
@@ -947,7 +947,7 @@ namespace Papercraft_Monsters
 
                     if (players[i].activated == false)
                     {
-                        spriteBatch.Draw(press_start.tex, press_start.center_absoloute_pulsing_pic_box(cams[i].vport), Color.Yellow);
+                        spriteBatch.Draw(press_start.tex, press_start.center_absolute_pulsing_pic_box(cams[i].vport), Color.Yellow);
                     }
                     else if (!players[i].ready)
                     {

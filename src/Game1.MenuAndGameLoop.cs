@@ -146,7 +146,7 @@ namespace Papercraft_Monsters
                         this.info.main_menu.open = true;
                     }
                 }
-                else if (menu.item[menu.selected].role_credits)
+                else if (menu.item[menu.selected].roll_credits)
                 {
                     this.reset_menu_stuff();
                     this.info.main_menu.open = false;

@@ -179,7 +179,7 @@ namespace Papercraft_Monsters
             item[4].sprite = 12; //controls
             item[5].width = 0.16f;
             item[5].sprite = 4;//credit
-            item[5].role_credits = true;
+            item[5].roll_credits = true;
             item[6].exit_game = true;
             item[6].width = 0.09f;
             item[6].sprite = 5;//end

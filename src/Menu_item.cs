@@ -19,7 +19,7 @@ namespace Papercraft_Monsters
         public int sprite = 0;
 
         public Color col = new Color();//text colour
-        public float selcted_X_offset = -0.05f;
+        public float selected_X_offset = -0.05f;
         public float selected_scale_increase = 1.2f;
 
         //set menu item action to true
@@ -28,7 +28,7 @@ namespace Papercraft_Monsters
         public bool start_co_op = false;
         public bool start_dm = false;
         public bool open_options_menu = false;
-        public bool role_credits = false;
+        public bool roll_credits = false;
         public bool exit_game = false;
         public bool controls = false;
         public bool controls_from_pause = false;
@@ -87,7 +87,7 @@ namespace Papercraft_Monsters
             Rectangle rec = new Rectangle();
             if (is_selected)
             {
-                rec.X = (int)((X + selcted_X_offset) * VP.Width) + VP.X;
+                rec.X = (int)((X + selected_X_offset) * VP.Width) + VP.X;
                 rec.Y = (int)(Y * VP.Height) + VP.Y;
                 rec.Width = (int)(width * selected_scale_increase * VP.Width);
                 rec.Height = (int)(height * selected_scale_increase * VP.Height);

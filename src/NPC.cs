@@ -158,7 +158,7 @@ namespace Papercraft_Monsters
         public string death_sound = "PM_monster_death_02";
         public bool disabled = false;
 
-        public void set_collison_box_defaults()
+        public void set_collision_box_defaults()
         {
             collision_box_max = collision_box_max_default;
             collision_box_min = collision_box_min_default;
@@ -606,7 +606,7 @@ namespace Papercraft_Monsters
                 has_ranged_attack = true;
                 min_dist_to_target = 40;
                 collision_model = 0;
-                set_collison_box_defaults();
+                set_collision_box_defaults();
                 can_teleport = true;
                 can_move = false;
                 health = max_health_aztec_statue;
@@ -629,7 +629,7 @@ namespace Papercraft_Monsters
             }
             else
             {
-                set_collison_box_defaults();
+                set_collision_box_defaults();
                 collision_model = 0;
                 health = max_health_default;
                 min_dist_to_target = min_dist_to_target_default;

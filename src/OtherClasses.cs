@@ -70,10 +70,10 @@ namespace Papercraft_Monsters
         public float Y = 0; 
         public float width = 0;
         public float height = 0;
-        public bool width_and_hight_relative_to_viewport = true;
+        public bool width_and_height_relative_to_viewport = true;
 
         //for the main menu pulsing box
-        public bool puslsing = false;
+        public bool pulsing = false;
         public float scale = 1f;
         public float pulse_max = 1.2f;
         public float pulse_min = 0.7f;
@@ -109,29 +109,29 @@ namespace Papercraft_Monsters
         /// <summary>
         /// X and Y are the centre of the box here, so the scaled box grows around that point.
         /// </summary>
-        public Rectangle get_absoloute_pulsing_pic_box(Viewport vp)
+        public Rectangle get_absolute_pulsing_pic_box(Viewport vp)
         {
 
             Rectangle loc = new Rectangle((int)(X - width * scale * 0.5f + vp.X), (int)(Y - height * scale * 0.5f + vp.Y), (int)(width * scale), (int)(height * scale));
             return loc;
 
         }
-        public Rectangle center_absoloute_pulsing_pic_box(Viewport vp)
+        public Rectangle center_absolute_pulsing_pic_box(Viewport vp)
         {
             Rectangle loc = new Rectangle((int)(vp.X + vp.Width / 2 - width * scale * 0.5f), (int)(vp.Y + vp.Height / 2 - height * scale * 0.5f), (int)(width * scale), (int)(height * scale));
             return loc;
         }
-        public Rectangle get_absoloute_pic_box(Viewport vp)
+        public Rectangle get_absolute_pic_box(Viewport vp)
         {
             Rectangle loc = new Rectangle(vp.X + (int)X, vp.Y + (int)Y, (int)width, (int)height);
             return loc;
         }
-        public Rectangle get_centered_absoloute_pic_box(Viewport vp)
+        public Rectangle get_centered_absolute_pic_box(Viewport vp)
         {
             Rectangle loc = new Rectangle((int)(vp.X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
             return loc;
         }
-        public Rectangle get_centered_absoloute_offset_pic_box(Viewport vp)
+        public Rectangle get_centered_absolute_offset_pic_box(Viewport vp)
         {
             Rectangle loc = new Rectangle((int)(vp.X + X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
             return loc;
@@ -152,7 +152,7 @@ namespace Papercraft_Monsters
             Y = set_Y;
             width = set_width;
             height = set_height;
-            width_and_hight_relative_to_viewport = w_h_val_relative_to_VP;
+            width_and_height_relative_to_viewport = w_h_val_relative_to_VP;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace Papercraft_Monsters
         }
         /// <summary>
         /// X and Y are fractions of the viewport; width and height are fractions too when
-        /// width_and_hight_relative_to_viewport is set, otherwise pixels.
+        /// width_and_height_relative_to_viewport is set, otherwise pixels.
         /// </summary>
         public Rectangle get_picture_box(Viewport VP)
         {
@@ -185,7 +185,7 @@ namespace Papercraft_Monsters
 
             loc.X = ((int)(X * VP.Width)) + VP.X;
             loc.Y = ((int)(Y * VP.Height)) + VP.Y;
-            if (width_and_hight_relative_to_viewport)
+            if (width_and_height_relative_to_viewport)
             {
                 loc.Width = (int)(width * VP.Width);
                 loc.Height = (int)(height * VP.Height);
@@ -206,7 +206,7 @@ namespace Papercraft_Monsters
             {
                 loc.X = ((int)(X * VP.Width)) + VP.X;
                 loc.Y = ((int)(Y * VP.Height)) + VP.Y;
-                if (width_and_hight_relative_to_viewport)
+                if (width_and_height_relative_to_viewport)
                 {
                     loc.Width = (int)(width * VP.Width);
                     loc.Height = (int)(height * VP.Height);
@@ -221,7 +221,7 @@ namespace Papercraft_Monsters
             else
             {
                 // In the title safe branch width and height are always pixels, whatever
-                // width_and_hight_relative_to_viewport says.
+                // width_and_height_relative_to_viewport says.
                 loc.X = ((int)(X * VP.TitleSafeArea.Width)) + VP.TitleSafeArea.X;
                 loc.Y = ((int)(Y * VP.TitleSafeArea.Height)) + VP.TitleSafeArea.Y;
 

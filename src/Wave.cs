@@ -38,7 +38,7 @@ namespace Papercraft_Monsters
         public int last_score_cube_mini_wave = 6;///must be divisable by 3 
 
         public int num_of_one_hundred_score_cubes_per_miniwave = 0;
-        public int num_of_five_hundred_scoe_cubes_per_miniwave = 0;
+        public int num_of_five_hundred_score_cubes_per_miniwave = 0;
         public int num_of_one_hundred_score_cubes_quarter_bonus = 0;
         public int num_of_five_hundred_score_cubes_quarter_bonus = 0;
 
@@ -58,7 +58,7 @@ namespace Papercraft_Monsters
         public string hint_text_line_two;
 
         public bool score_cubes_only = false;
-        public int max_end_of_qaurter_npc_spawn_increase = 0;
+        public int max_end_of_quarter_npc_spawn_increase = 0;
         public int min_end_of_quarter_npc_spawn_increase = 0;
 
         private Random random = new Random();
@@ -100,7 +100,7 @@ namespace Papercraft_Monsters
                 hint_text_line_one = "Shoot the flying cubes";
                 hint_text_line_two = "to increase your score!";
             }
-            num_of_five_hundred_scoe_cubes_per_miniwave = 2;
+            num_of_five_hundred_score_cubes_per_miniwave = 2;
             num_of_one_hundred_score_cubes_per_miniwave = 12;
             num_of_five_hundred_score_cubes_quarter_bonus = 2;
             num_of_one_hundred_score_cubes_quarter_bonus = 10;
@@ -143,7 +143,7 @@ namespace Papercraft_Monsters
             num_of_one_hundred_score_cubes_quarter_bonus = 2;
 
             min_end_of_quarter_npc_spawn_increase = 2 + level;
-            max_end_of_qaurter_npc_spawn_increase = 4 + level;
+            max_end_of_quarter_npc_spawn_increase = 4 + level;
 
             
             // Same 2 - level rule, but levels 2 and above keep one magnet instead of none.
@@ -174,7 +174,7 @@ namespace Papercraft_Monsters
 
             // Only the max is reset here and the min keeps any earlier value; get_spawn_numbers
             // feeds both to Random.Next, which throws if min is greater than max.
-            max_end_of_qaurter_npc_spawn_increase = 0;
+            max_end_of_quarter_npc_spawn_increase = 0;
 
 
             num_of_five_hundred_score_cubes_quarter_bonus = 1;
@@ -209,7 +209,7 @@ namespace Papercraft_Monsters
             num_of_one_hundred_score_cubes_quarter_bonus = 2;
 
             min_end_of_quarter_npc_spawn_increase = 5 + level;
-            max_end_of_qaurter_npc_spawn_increase = 6 + level;
+            max_end_of_quarter_npc_spawn_increase = 6 + level;
 
             pickup_spawn_numbers[0] = 2 - level;
             if (level >= 2)
@@ -243,7 +243,7 @@ namespace Papercraft_Monsters
             num_of_one_hundred_score_cubes_quarter_bonus = 2;
 
             min_end_of_quarter_npc_spawn_increase = 2 + level;
-            max_end_of_qaurter_npc_spawn_increase = 4 + level;
+            max_end_of_quarter_npc_spawn_increase = 4 + level;
            
 
             pickup_spawn_numbers[0] = 2 - level;
@@ -277,7 +277,7 @@ namespace Papercraft_Monsters
             // Example: level 1 gives 9 to 10, and Random.Next never returns the upper bound, so
             // the bonus is always 9.
             min_end_of_quarter_npc_spawn_increase = 7 + level * 2;
-            max_end_of_qaurter_npc_spawn_increase = 8 + level * 2;
+            max_end_of_quarter_npc_spawn_increase = 8 + level * 2;
 
 
             pickup_spawn_numbers[0] = 2 - level;
@@ -311,7 +311,7 @@ namespace Papercraft_Monsters
 
             // Only the max is reset; the same min/max rule for Random.Next applies as in
             // set_specials_wave.
-            max_end_of_qaurter_npc_spawn_increase = 0;
+            max_end_of_quarter_npc_spawn_increase = 0;
 
             num_of_five_hundred_score_cubes_quarter_bonus = 1;
             num_of_one_hundred_score_cubes_per_miniwave = 1;
@@ -377,7 +377,7 @@ namespace Papercraft_Monsters
                     if (current_mini_wave <= last_score_cube_mini_wave)
                     {
                         score_cube_onehundred_num = num_of_one_hundred_score_cubes_per_miniwave + num_of_one_hundred_score_cubes_quarter_bonus;
-                        score_cube_fivehundred_num = num_of_five_hundred_scoe_cubes_per_miniwave + num_of_five_hundred_score_cubes_quarter_bonus;
+                        score_cube_fivehundred_num = num_of_five_hundred_score_cubes_per_miniwave + num_of_five_hundred_score_cubes_quarter_bonus;
                     }
                     else
                     {
@@ -390,7 +390,7 @@ namespace Papercraft_Monsters
                         // Random.Next(min, max) excludes max, so with min 2 and max 4 the extra is
                         // 2 or 3. If min equals max it returns min, and if min is greater it
                         // throws.
-                        return base_monster_numbers + random.Next(min_end_of_quarter_npc_spawn_increase, max_end_of_qaurter_npc_spawn_increase) + player_numbers;
+                        return base_monster_numbers + random.Next(min_end_of_quarter_npc_spawn_increase, max_end_of_quarter_npc_spawn_increase) + player_numbers;
                     }
                     else
                     {
@@ -406,7 +406,7 @@ namespace Papercraft_Monsters
                     if (current_mini_wave <= last_score_cube_mini_wave)
                     {
                         score_cube_onehundred_num = num_of_one_hundred_score_cubes_per_miniwave;
-                        score_cube_fivehundred_num = num_of_five_hundred_scoe_cubes_per_miniwave;
+                        score_cube_fivehundred_num = num_of_five_hundred_score_cubes_per_miniwave;
                     }
                     else
                     {

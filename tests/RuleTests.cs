@@ -227,7 +227,7 @@ public class WaveRules
         wave.update(1);
         int monsters = wave.get_spawn_numbers(1, out int hundreds, out int five_hundreds);
         Assert.True(wave.first_quarter_just_ended);
-        Assert.InRange(monsters, wave.base_monster_numbers + 1 + wave.min_end_of_quarter_npc_spawn_increase, wave.base_monster_numbers + wave.max_end_of_qaurter_npc_spawn_increase);
+        Assert.InRange(monsters, wave.base_monster_numbers + 1 + wave.min_end_of_quarter_npc_spawn_increase, wave.base_monster_numbers + wave.max_end_of_quarter_npc_spawn_increase);
         Assert.Equal(wave.num_of_one_hundred_score_cubes_per_miniwave + wave.num_of_one_hundred_score_cubes_quarter_bonus, hundreds);
     }
 
