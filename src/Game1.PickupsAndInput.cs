@@ -29,7 +29,7 @@ namespace Papercraft_Monsters
                         {
                             pickups[j].active = false;
 
-                            if (pickups[j].jumpack)
+                            if (pickups[j].bomb)
                             {
                                 players[i].num_of_bombs += 1;
                                 sfx_bomb_pickup.Play(info.effects_volume, 0f, 0f);

@@ -22,7 +22,7 @@ namespace Papercraft_Monsters
         public Vector3 rot = Vector3.Zero;
         public bool active = false;
 
-        public bool jumpack = false;
+        public bool bomb = false;
         public bool pistol = false;
         public bool assault_rifle = false;
         public bool shotgun = false;
@@ -64,7 +64,7 @@ namespace Papercraft_Monsters
         /// </summary>
         public void set_up(int type)
         {
-            jumpack = false;
+            bomb = false;
             pistol = false;
             health = false;
             assault_rifle = false;
@@ -76,7 +76,7 @@ namespace Papercraft_Monsters
 
             if (type == 0)
             {
-                jumpack = true;
+                bomb = true;
                 model = 3;
                 rot.X = -MathHelper.PiOver2;
                 scale = 1;
