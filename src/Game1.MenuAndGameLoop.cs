@@ -494,12 +494,12 @@ namespace Papercraft_Monsters
                         if (players[player].has_speed_powerup == false)
                         {
                             players[player].velocity += getPlayerVector(players[player].rot) * -currentState[player].ThumbSticks.Left.Y * time.elapsed_time_modifier;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * currentState[player].ThumbSticks.Left.X * time.elapsed_time_modifier;
+                            players[player].velocity += getPlayerSideVector(players[player].rot) * currentState[player].ThumbSticks.Left.X * time.elapsed_time_modifier;
                         }
                         else
                         {
                             players[player].velocity += getPlayerVector(players[player].rot) * -currentState[player].ThumbSticks.Left.Y * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * currentState[player].ThumbSticks.Left.X * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
+                            players[player].velocity += getPlayerSideVector(players[player].rot) * currentState[player].ThumbSticks.Left.X * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
                         }
                         // Three quarters of the ground velocity is kept as momentum, so a player
                         // moving at 4 units per frame on X when they leave the ground keeps adding
@@ -521,12 +521,12 @@ namespace Papercraft_Monsters
                         if (players[player].has_speed_powerup == false)
                         {
                             players[player].velocity += getPlayerVector(players[player].rot) * -currentState[player].ThumbSticks.Left.Y / 4 * time.elapsed_time_modifier;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * currentState[player].ThumbSticks.Left.X / 4 * time.elapsed_time_modifier;
+                            players[player].velocity += getPlayerSideVector(players[player].rot) * currentState[player].ThumbSticks.Left.X / 4 * time.elapsed_time_modifier;
                         }
                         else
                         {
                             players[player].velocity += getPlayerVector(players[player].rot) * (-currentState[player].ThumbSticks.Left.Y / 4) * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
-                            players[player].velocity += getPlayerVector2(players[player].rot) * (currentState[player].ThumbSticks.Left.X / 4) * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
+                            players[player].velocity += getPlayerSideVector(players[player].rot) * (currentState[player].ThumbSticks.Left.X / 4) * time.elapsed_time_modifier * players[player].speed_powerup_multiplier;
                         }
                         // Momentum is added every airborne frame on top of the reduced stick
                         // input, so it has to be refreshed only while on the ground, or it would

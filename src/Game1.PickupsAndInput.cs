@@ -247,7 +247,7 @@ namespace Papercraft_Monsters
         /// Same as getPlayerVector but rotates Vector3.Left, giving the sideways direction at right
         /// angles to the facing.
         /// </summary>
-        Vector3 getPlayerVector2(Vector3 playerRotation)
+        Vector3 getPlayerSideVector(Vector3 playerRotation)
         {
             Matrix playerRotationMatrix = Matrix.CreateRotationY(playerRotation.Y);
 

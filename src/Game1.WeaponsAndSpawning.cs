@@ -727,7 +727,7 @@ namespace Papercraft_Monsters
 
                             // A type is drawn from 0 to max_non_score_cube_monsters, leaving out
                             // the types whose cap has been hit.
-                            model_picked = T_rand.random_num_with_gaps(0, max_non_score_cube_monsters,
+                            model_picked = rand_with_gaps.random_num_with_gaps(0, max_non_score_cube_monsters,
                                 flying_saucer, eyeball, aztec_statue);
                             wave_manager.monsters_waiting_to_spawn--;
                         }

@@ -82,7 +82,7 @@ namespace Papercraft_Monsters
         // Development statistics
         DevMode dev_mode = new DevMode();
         System.Random rand = new Random();
-        Lanrora_random T_rand = new Lanrora_random();
+        Lanrora_random rand_with_gaps = new Lanrora_random();
         Geometry_helper geometryHelper = new Geometry_helper();
 
         // Models representing objects.
