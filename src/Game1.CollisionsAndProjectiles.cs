@@ -27,7 +27,7 @@ namespace Papercraft_Monsters
             bool mon_collision_z = false;
 
             // monster comparisons
-            for (int counter1 = 0; counter1 < 50; counter1++)
+            for (int counter1 = 0; counter1 < max_monsters; counter1++)
             {
                 // X and Z are reset for each monster. Y is deliberately left blocked.
                 mon_collision_x = false;
@@ -47,7 +47,7 @@ namespace Papercraft_Monsters
                         monsters[counter1].position_new = monsters[counter1].position;
 
                         // test against all the other monsters
-                        for (int counter2 = 0; counter2 < 50; counter2++)
+                        for (int counter2 = 0; counter2 < max_monsters; counter2++)
                         {
                             // if alien is alive and it isnt illegally colliding-checking against itself
                             if (counter1 != counter2 && monsters[counter2].alive)
@@ -303,7 +303,7 @@ namespace Papercraft_Monsters
             player.position_new = player.position;
 
             // test against all the monsters
-            for (int counter2 = 0; counter2 < 50; counter2++)
+            for (int counter2 = 0; counter2 < max_monsters; counter2++)
             {
                if (monsters[counter2].alive)
                 {
@@ -475,14 +475,14 @@ namespace Papercraft_Monsters
             int random_hurt;
 
             // roll the sfx
-            random_hurt = rand.Next(0, 9);
+            random_hurt = rand.Next(0, num_of_player_hurt_sfx);
 
             player_hurt_sfx[random_hurt].Play(info.effects_volume, 0.0f, 0.0f);
         }
 
         void update_npcs ()
         {
-            for (int counter1 = 0; counter1 < 50; counter1++)
+            for (int counter1 = 0; counter1 < max_monsters; counter1++)
             {
                 // update all active and just dead monsters for your little death spins ;)
 
@@ -548,7 +548,7 @@ namespace Papercraft_Monsters
             float distance2 = (float)Math.Sqrt((pros_vector.X * pros_vector.X) + (pros_vector.Z * pros_vector.Z));
             float my_distance = (float)Math.Sqrt((pros_vector.Y * pros_vector.Y) + (distance2 * distance2));
 
-            for (int counter = 0; counter < 50; counter++)
+            for (int counter = 0; counter < max_alien_projectiles; counter++)
             {
                 float speed;
 
@@ -577,7 +577,7 @@ namespace Papercraft_Monsters
 
         void update_blasts ()
         {
-            for (int counter = 0; counter < 30; counter++)
+            for (int counter = 0; counter < max_blasts; counter++)
             {
                 // Blasts are updated only while they are live. The random value 0 to 4 is passed
                 // through to the blast.
@@ -589,7 +589,7 @@ namespace Papercraft_Monsters
 
         void update_alien_projectiles ()
         {
-            for (int counter = 0; counter < 50; counter++)
+            for (int counter = 0; counter < max_alien_projectiles; counter++)
             {
                 if (alien_projectiles[counter].fired)
                 {
@@ -624,7 +624,7 @@ namespace Papercraft_Monsters
             Vector3 hit_pos1 = Vector3.Zero;
             Vector3 hit_normal1 = Vector3.Zero;
 
-            for (int counter = 0; counter < 50; counter++)
+            for (int counter = 0; counter < max_monsters; counter++)
             {
                 if (monsters[counter].alive && monsters[counter].health > 0)
                 {
@@ -789,7 +789,7 @@ namespace Papercraft_Monsters
             Vector3 hit_pos = Vector3.Zero;
             Vector3 hit_normal = Vector3.Zero;
 
-            for (int counter = 0; counter < 50; counter++)
+            for (int counter = 0; counter < max_monsters; counter++)
             {
                 if (monsters[counter].alive && monsters[counter].health > 0)
                 {
@@ -922,7 +922,7 @@ namespace Papercraft_Monsters
 
                 // The first idle slot of the 30 blasts is used. If all are busy no blast is shown,
                 // but the splash below still applies.
-                for (int counter = 0; counter < 30; counter++) // find a free one
+                for (int counter = 0; counter < max_blasts; counter++) // find a free one
                 {
                     if (!blasts[counter].exploding && !blasts[counter].just_exploded) // found!
                     {
@@ -939,7 +939,7 @@ namespace Papercraft_Monsters
                 projectile.fired = false;
                 player_hit_said = true;
 
-                for (int counter = 0; counter < 30; counter++) // find a free one
+                for (int counter = 0; counter < max_blasts; counter++) // find a free one
                 {
                     if (!blasts[counter].exploding && !blasts[counter].just_exploded) // found!
                     {
@@ -960,7 +960,7 @@ namespace Papercraft_Monsters
                     projectile.fired = false;
                     player_hit_said = true;
 
-                    for (int counter = 0; counter < 30; counter++) // find a free one
+                    for (int counter = 0; counter < max_blasts; counter++) // find a free one
                     {
                         if (!blasts[counter].exploding && !blasts[counter].just_exploded) // found!
                         {
@@ -982,7 +982,7 @@ namespace Papercraft_Monsters
 
                 projectile.area_of_effect.Center = projectile.pos;
 
-                for (int counter = 0; counter < 50; counter++)
+                for (int counter = 0; counter < max_monsters; counter++)
                 {
                     float temp_dist;
                     if (monsters[counter].alive && monsters[counter].health > 0)

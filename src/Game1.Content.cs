@@ -277,12 +277,12 @@ namespace Papercraft_Monsters
 
             /////////////////////////////////SET DEFAULTS////////////////////////////////////
 
-            for (int a = 0; a < 2; a++)
+            for (int a = 0; a < max_game_objects; a++)
                 gameobjects[a] = new GameObject();
 
             // Fifty projectiles are created up front, all using models[12]. model is set before
             // set_alien_projectile runs, so that call sees the index already in place.
-            for (int i = 0; i < 50; ++i)
+            for (int i = 0; i < max_alien_projectiles; ++i)
             {
                 alien_projectiles[i] = new Projectile();
                 // This index and gameobjects' model values below refer to positions in the models
@@ -292,32 +292,32 @@ namespace Papercraft_Monsters
             }
                                
 
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < max_cameras; a++)
                 cams[a] = new Camera();
 
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < max_players; a++)
                 players[a] = new Player();
 
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < max_players; a++)
                 currentState[a] = new GamePadState();
 
-            for (int a = 0; a < 2; a++)
+            for (int a = 0; a < max_background_objects; a++)
                 BackgroundObjects[a] = new GameObject();
 
             // Each pickup receives its slot index at construction, matching the monster setup
             // below.
-            for (int a = 0; a < 30; a++)
+            for (int a = 0; a < max_pickups; a++)
                 pickups[a] = new PickUp(a);
 
             // Each monster is given its array index as its ID. Any lookup that maps an ID back to
             // monsters[] relies on the two staying equal.
-            for (int a = 0; a < 50; a++)
+            for (int a = 0; a < max_monsters; a++)
             {
                 monsters[a] = new NPC();
                 monsters[a].set_ID(a);  
             }
 
-            for (int a = 0; a < 30; a++)
+            for (int a = 0; a < max_blasts; a++)
             {
                 blasts[a] = new Blast();
             }
@@ -343,7 +343,7 @@ namespace Papercraft_Monsters
 
             // set_up runs after the start positions and rotations are written, so it can read
             // them. Moving it earlier would set players up with default vectors.
-            for (int a = 0; a < 4; a++)
+            for (int a = 0; a < max_players; a++)
                 players[a].set_up(a);
 
             gameobjects[0].model = 0;

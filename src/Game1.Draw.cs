@@ -42,14 +42,14 @@ namespace Papercraft_Monsters
 
 
                     //Draw the game objects/Background
-                    for (int j = 0; j < 2; j++)
+                    for (int j = 0; j < max_game_objects; j++)
                     {
                         // Only the first two entries of gameobjects are drawn.
                         drawGameObject(gameobjects[j], cams[i]);
                     }
 
                     //Draw the monsters
-                    for (int j = 0; j < 50; j++)
+                    for (int j = 0; j < max_monsters; j++)
                     {
                         if (monsters[j].alive == true)
                         {
@@ -57,7 +57,7 @@ namespace Papercraft_Monsters
                         }
                     }
                     //Draw the monsters projectiles
-                    for (int j = 0; j < 50; j++)
+                    for (int j = 0; j < max_alien_projectiles; j++)
                     {
                         if (alien_projectiles[j].fired == true)
                         {
@@ -68,7 +68,7 @@ namespace Papercraft_Monsters
                     //Draw the pcikups
                     if (dev_mode.draw_pickups)
                     {
-                        for (int j = 0; j < 30; j++)
+                        for (int j = 0; j < max_pickups; j++)
                         {
                             if (pickups[j].active == true)
                             {
@@ -79,7 +79,7 @@ namespace Papercraft_Monsters
 
                     //Draw the background objects
 
-                    for (int j = 0; j < 2; j++)
+                    for (int j = 0; j < max_background_objects; j++)
                     {
                         // Background objects are moved onto the viewing camera in every pass, so
                         // they always surround whoever is looking. Their position is overwritten
@@ -135,7 +135,7 @@ namespace Papercraft_Monsters
                   
 
                     //Draw the monsters pink mist
-                    for (int j = 0; j < 50; j++)
+                    for (int j = 0; j < max_monsters; j++)
                     {
                         // Death effects draw only while just_died is set. They come after models
                         // and weapons, so they blend over them.
@@ -155,7 +155,7 @@ namespace Papercraft_Monsters
                     }
 
                     //Draw the particles
-                    for (int j = 0; j < 30; j++)
+                    for (int j = 0; j < max_blasts; j++)
                     {
                         if (blasts[j].exploding == true)
                         {
@@ -195,12 +195,12 @@ namespace Papercraft_Monsters
                         draw_player_menu_model(players[i], cams[i]);
                     }
 
-                    for (int j = 0; j < 2; j++)
+                    for (int j = 0; j < max_game_objects; j++)
                     {
                         drawGameObject(gameobjects[j], cams[i]);
                     }
 
-                    for (int j = 0; j < 2; j++)
+                    for (int j = 0; j < max_background_objects; j++)
                     {
                         if (BackgroundObjects[j].use_backgroundOffset == true)
                         {

@@ -335,7 +335,7 @@ namespace Papercraft_Monsters
         private void reset_monsters()
         {
             // Always resets all 50 monster slots, not only living ones.
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 this.monsters[i].reset();
             }
@@ -344,7 +344,7 @@ namespace Papercraft_Monsters
         private void reset_players()
         {
             // Always resets all four player slots, whatever the current player count.
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 this.players[i].reset();
             }
@@ -857,7 +857,7 @@ namespace Papercraft_Monsters
 
         private void npc_target_tracking()
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (this.monsters[i].alive)
                 {
@@ -944,7 +944,7 @@ namespace Papercraft_Monsters
 
         private void move_monsters()
         {
-            for (int e = 0; e < 50; e++)
+            for (int e = 0; e < max_monsters; e++)
             {
                 // With AI disabled, living monsters neither move nor teleport.
                 if (this.monsters[e].alive && !dev_mode.AI_disabled)

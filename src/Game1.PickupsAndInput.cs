@@ -20,7 +20,7 @@ namespace Papercraft_Monsters
         {
             for (int i = 0; i < num_of_players; i++)
             {
-                for (int j = 0; j < 30; j++)
+                for (int j = 0; j < max_pickups; j++)
                 {
                     if (pickups[j].active)
                     {
@@ -111,7 +111,7 @@ namespace Papercraft_Monsters
         /// </summary>
         void get_gamepad_states()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 // The state for pad i is stored at the slot given by info.pad_currentstate_number,
                 // so any later reader indexes currentState by that mapped slot and not by the
@@ -133,7 +133,7 @@ namespace Papercraft_Monsters
         /// </summary>
         void update_player_button_presses()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 if (currentState[i].Buttons.A == ButtonState.Pressed)
                 {

@@ -63,7 +63,7 @@ namespace Papercraft_Monsters
                 // All four pads are polled, not just num_of_players, so any connected controller
                 // can drive the main menu. The open flag is checked again inside the loop because
                 // a B press from an earlier pad in the same frame may already have closed it.
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     //easy exit from main menu
                     if (players[i].controls.B.just_pressed)
@@ -82,7 +82,7 @@ namespace Papercraft_Monsters
 
                 credits.update();
 
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {                    
                     //easy exit from credits
                     if (players[i].controls.B.just_pressed || players[i].controls.back.just_pressed || credits.scroll_amount > credits.max_scroll)
@@ -101,7 +101,7 @@ namespace Papercraft_Monsters
                 press_start.pulse();
 
                 //press start
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (players[i].controls.start.just_pressed)
                     {
@@ -129,7 +129,7 @@ namespace Papercraft_Monsters
                 }
                 else if (info.display_storage_not_selected_message)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_players; i++)
                     {
                         if (players[i].controls.A.just_pressed)
                         {
@@ -142,7 +142,7 @@ namespace Papercraft_Monsters
             }
             else if (info.controls_screen)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (players[i].controls.B.just_pressed)
                     {
@@ -167,7 +167,7 @@ namespace Papercraft_Monsters
             }
             else if (info.options_menu.open)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (info.options_menu.open)
                         update_menu(info.options_menu, players[i]);
@@ -193,7 +193,7 @@ namespace Papercraft_Monsters
             }
             else if (info.kill_limit_selection_open)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (players[i].controls.right.just_pressed)
                     {
@@ -232,7 +232,7 @@ namespace Papercraft_Monsters
             {
                 if (info.game_over_screen)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_players; i++)
                     {
                         if (players[i].controls.A.just_pressed)
                         {
@@ -244,7 +244,7 @@ namespace Papercraft_Monsters
                 }
                 else if (info.score_board_screen)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_players; i++)
                     {
                         if (players[i].controls.A.just_pressed)
                         {
@@ -289,7 +289,7 @@ namespace Papercraft_Monsters
                 }
                 else if (info.hall_of_fame_screen_individual)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_players; i++)
                     {
                         if (players[i].controls.A.just_pressed)
                         {
@@ -303,7 +303,7 @@ namespace Papercraft_Monsters
                 }
                 else if (info.hall_of_fame_screen_team)
                 {
-                    for (int i = 0; i < 4; i++)
+                    for (int i = 0; i < max_players; i++)
                     {
                         if (players[i].controls.A.just_pressed)
                         {
@@ -341,7 +341,7 @@ namespace Papercraft_Monsters
                 press_start.pulse();
 
                 //character select
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (!players[i].activated)
                     {
@@ -433,7 +433,7 @@ namespace Papercraft_Monsters
             }
             else if (info.player_numbers_menu.open)
             {
-                for (int i = 0; i < 4; i++)
+                for (int i = 0; i < max_players; i++)
                 {
                     if (info.player_numbers_menu.open)
                     {
@@ -596,7 +596,7 @@ namespace Papercraft_Monsters
         private int num_of_active_players()
         {
             int num = 0;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 if (players[i].activated) num++;
             }
@@ -635,7 +635,7 @@ namespace Papercraft_Monsters
 
         private void stop_all_vibration()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
                 GamePad.SetVibration((PlayerIndex)i, 0, 0);
         }
 
@@ -711,7 +711,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private int lowest_available_player_number()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 if (!players[i].activated)
                 {
@@ -808,7 +808,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private void reset_menu_stuff()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 players[i].Pause_menu.open = false;
                 players[i].pause_menu_system_open = false;
@@ -854,7 +854,7 @@ namespace Papercraft_Monsters
 
         private void un_ready_players()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 players[i].ready = false;
             }
@@ -862,7 +862,7 @@ namespace Papercraft_Monsters
 
         private void deactivate_players()
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < max_players; i++)
             {
                 players[i].activated = false;
             }

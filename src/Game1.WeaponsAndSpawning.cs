@@ -44,7 +44,7 @@ namespace Papercraft_Monsters
                 // that overlaps it, so a large monster can be hit several times by one shot.
                 while (step_blast_radius < player.weapons[player.weapon_equipped].range)
                 {
-                    for (int i = 0; i < 50; i++)
+                    for (int i = 0; i < max_monsters; i++)
                     {
                         if (monsters[i].alive && monsters[i].health > 0)
                         {
@@ -150,7 +150,7 @@ namespace Papercraft_Monsters
                     float dist2 = 0;
                     result1 = new Vector3(0, 0, 0);
                     result2 = new Vector3(0, 0, 0);
-                    for (int i = 0; i < 50; i++)
+                    for (int i = 0; i < max_monsters; i++)
                     {
                         if (monsters[i].alive && monsters[i].health > 0)
                         {
@@ -276,7 +276,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private void update_bomb(Player player)
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive && monsters[i].health > 0)
                 {
@@ -298,7 +298,7 @@ namespace Papercraft_Monsters
         {
             int ret = 0;
 
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive && monsters[i].health > 0)
                 {
@@ -343,7 +343,7 @@ namespace Papercraft_Monsters
                 Vector3 o2 = new Vector3(0, 0, 0);
                 Vector3 o22 = new Vector3(0, 0, 0);
 
-                for (int i = 0; i < 50; i++)
+                for (int i = 0; i < max_monsters; i++)
                 {
                     if (monsters[i].alive && monsters[i].health > 0)
                     {
@@ -535,7 +535,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private bool player_colliding_with_anybody(Player player)
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive)
                 {
@@ -568,7 +568,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private bool Pickup_colliding_with_anything(PickUp pickup)
         {
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < max_pickups; i++)
             {
                 if (pickups[i].active && pickup.ID != i)
                 {
@@ -598,7 +598,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private bool NPC_colliding_with_anybody(NPC monster)
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive && monster.ID != i)
                 {
@@ -658,7 +658,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private void check_monsters_are_with_in_map_limits()
         {
-            for (int i = 0; i < 50; i++)
+            for (int i = 0; i < max_monsters; i++)
             {
                 if (monsters[i].alive)
                 {
@@ -692,7 +692,7 @@ namespace Papercraft_Monsters
             if (wave_manager.monsters_waiting_to_spawn + wave_manager.one_hundred_score_cubes_waiting_to_spawn
                 + wave_manager.five_hundred_score_cubes_waiting_to_spawn > 0)
             {
-                for (int i = 0; i < 50; i++)
+                for (int i = 0; i < max_monsters; i++)
                 {
                     if (!monsters[i].alive && !monsters[i].just_died)
                     {
@@ -855,12 +855,12 @@ namespace Papercraft_Monsters
             bool score_pickup = false;
             int val;
 
-            if (count_active_pickups() >= 30)
+            if (count_active_pickups() >= max_pickups)
             {
                 score_pickup = true;
             }
 
-            for (val = 0; val < 30; val++)
+            for (val = 0; val < max_pickups; val++)
             {
                 if (!pickups[val].active)
                 {
@@ -895,7 +895,7 @@ namespace Papercraft_Monsters
         {
             int ret = 0;
 
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < max_pickups; i++)
             {
                 if (pickups[i].active)
                 {
@@ -916,7 +916,7 @@ namespace Papercraft_Monsters
 
             if (wave_manager.just_completed_last_wave)
             {
-                for (i = 0; i < 6; i++)
+                for (i = 0; i < num_of_pickuptypes; i++)
                 {
                     for (j = 0; j < wave_manager.waves[wave_manager.current_wave].pickup_spawn_numbers[i]; j++)
                     {
@@ -944,7 +944,7 @@ namespace Papercraft_Monsters
         /// </summary>
         private void reset_pickups()
         {
-            for (int i = 0; i < 30; i++)
+            for (int i = 0; i < max_pickups; i++)
             {
                 pickups[i].active = false;
             }
