@@ -1068,7 +1068,7 @@ namespace Papercraft_Monsters
             {
                 // Yaw is turned half a circle and pitch is negated so that Forward maps onto the
                 // view direction.
-                rot_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + (float)Math.PI, -player.rot.X, (float)0);
+                rot_mat = Matrix.CreateFromYawPitchRoll(player.rot.Y + (float)Math.PI, -player.rot.X, 0);
 
                 vec = Vector3.Transform(Vector3.Forward, rot_mat);
 

@@ -365,7 +365,7 @@ namespace Papercraft_Monsters
                             if (players[i].spree_score > 0)
                             {
                                 spriteBatch.DrawString(sFont1, " " + players[i].spree_score + " ",
-                                    new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString(" " + players[i].spree_score + " ").X / 2, (float)cams[i].center_screen.Y - 40),
+                                    new Vector2(cams[i].center_screen.X - sFont1.MeasureString(" " + players[i].spree_score + " ").X / 2, cams[i].center_screen.Y - 40),
                                        Color.White);
                             }
 
@@ -421,20 +421,20 @@ namespace Papercraft_Monsters
                             if (players[i].out_battle_zone == true)
                             {
                                 spriteBatch.DrawString(sFontBig, "Go Back In To The Light!",
-                                    new Vector2((float)text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "Go Back In To The Light!").X,
+                                    new Vector2(text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "Go Back In To The Light!").X,
                                         cams[i].center_screen.Y), Color.White);
 
                                 // The cast applies to out_of_battle_time before the division, so
                                 // this is integer division and truncates. A value of 150 shows 2,
                                 // and anything below 60 shows 0.
                                 spriteBatch.DrawString(sFontBig, "" + (int)players[i].out_of_battle_time / 60,
-                                    new Vector2((float)text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "" + (int)players[i].out_of_battle_time / 60).X,
+                                    new Vector2(text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "" + (int)players[i].out_of_battle_time / 60).X,
                                         cams[i].center_screen.Y + 40), Color.White);
                             }
                             else if (players[i].display_nearby_enemies_msg == true)
                             {
                                 spriteBatch.DrawString(sFontBig, "Press 'B' To Use Bomb!",
-                                    new Vector2((float)text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "Press 'B' To Use Bomb!").X,
+                                    new Vector2(text_align.center_text(sFontBig, new Rectangle(cams[i].vport.X, cams[i].vport.Y, cams[i].vport.Width, cams[i].vport.Height), "Press 'B' To Use Bomb!").X,
                                         cams[i].center_screen.Y), Color.White);
                             }
                             else if (wave_manager.waves[wave_manager.current_wave].current_mini_wave == 0 && wave_manager.waves[wave_manager.current_wave].draw_hint == true)
@@ -505,7 +505,7 @@ namespace Papercraft_Monsters
                             // Ammo reads as "reserve : clip" for the equipped weapon, centred on
                             // the viewport the same way as the streak count.
                             spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip,
-                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y + cams[i].vport.Height * healthbar_pos_def + players[i].healthbar_thickness + 2),
+                                 new Vector2(cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, cams[i].center_screen.Y + cams[i].vport.Height * healthbar_pos_def + players[i].healthbar_thickness + 2),
                                     Color.Red);
                             #endregion
                         }
@@ -519,7 +519,7 @@ namespace Papercraft_Monsters
 
                             #region Clip and Ammo count
                             spriteBatch.DrawString(sFont1, "" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip,
-                                 new Vector2((float)cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, (float)cams[i].center_screen.Y - (cams[i].vport.Height * healthbar_pos_def + sFont1.LineSpacing + 2 + players[i].healthbar_thickness)),
+                                 new Vector2(cams[i].center_screen.X - sFont1.MeasureString("" + players[i].weapons[players[i].weapon_equipped].ammo_out_of_clip + " : " + players[i].weapons[players[i].weapon_equipped].ammo_in_clip).X / 2, cams[i].center_screen.Y - (cams[i].vport.Height * healthbar_pos_def + sFont1.LineSpacing + 2 + players[i].healthbar_thickness)),
                                     Color.Red);
                             #endregion
                         }
@@ -770,12 +770,12 @@ namespace Papercraft_Monsters
                                     // true argument, so it is drawn differently from the rest.
                                     if (j == players[i].Pause_menu.selected)
                                     {
-                                        spriteBatch.Draw(menu_sprites[(int)players[i].Pause_menu.item[j].sprite], players[i].Pause_menu.item[j].get_picture_box(cams[i].vport, true),
+                                        spriteBatch.Draw(menu_sprites[players[i].Pause_menu.item[j].sprite], players[i].Pause_menu.item[j].get_picture_box(cams[i].vport, true),
                                             players[i].Pause_menu.item[j].col);
                                     }
                                     else
                                     {
-                                        spriteBatch.Draw(menu_sprites[(int)players[i].Pause_menu.item[j].sprite], players[i].Pause_menu.item[j].get_picture_box(cams[i].vport),
+                                        spriteBatch.Draw(menu_sprites[players[i].Pause_menu.item[j].sprite], players[i].Pause_menu.item[j].get_picture_box(cams[i].vport),
                                             players[i].Pause_menu.item[j].col);
                                     }
                                 }
@@ -804,12 +804,12 @@ namespace Papercraft_Monsters
                 {
                     if (j == info.main_menu.selected)
                     {
-                        spriteBatch.Draw(menu_sprites[(int)info.main_menu.item[j].sprite], info.main_menu.item[j].get_picture_box(cams[0].vport, true),
+                        spriteBatch.Draw(menu_sprites[info.main_menu.item[j].sprite], info.main_menu.item[j].get_picture_box(cams[0].vport, true),
                             info.main_menu.item[j].col);
                     }
                     else
                     {
-                        spriteBatch.Draw(menu_sprites[(int)info.main_menu.item[j].sprite], info.main_menu.item[j].get_picture_box(cams[0].vport),
+                        spriteBatch.Draw(menu_sprites[info.main_menu.item[j].sprite], info.main_menu.item[j].get_picture_box(cams[0].vport),
                             info.main_menu.item[j].col);
                     }
                 }
@@ -875,12 +875,12 @@ namespace Papercraft_Monsters
                 {
                     if (i == info.player_numbers_menu.selected)
                     {
-                        spriteBatch.Draw(menu_sprites[(int)info.player_numbers_menu.item[i].sprite], info.player_numbers_menu.item[i].get_picture_box(cams[0].vport, true),
+                        spriteBatch.Draw(menu_sprites[info.player_numbers_menu.item[i].sprite], info.player_numbers_menu.item[i].get_picture_box(cams[0].vport, true),
                             info.player_numbers_menu.item[i].col);
                     }
                     else
                     {
-                        spriteBatch.Draw(menu_sprites[(int)info.player_numbers_menu.item[i].sprite], info.player_numbers_menu.item[i].get_picture_box(cams[0].vport),
+                        spriteBatch.Draw(menu_sprites[info.player_numbers_menu.item[i].sprite], info.player_numbers_menu.item[i].get_picture_box(cams[0].vport),
                             info.player_numbers_menu.item[i].col);
                     }
                 }

@@ -766,19 +766,19 @@ namespace Papercraft_Monsters
                                 if (wave_manager.number_of_flying_saucers_spawned_this_wave <
                                     wave_manager.waves[wave_manager.current_wave].min_flying_saucers *
                                     ((float)wave_manager.waves[wave_manager.current_wave].current_mini_wave /
-                                    (float)wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
+                                    wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
                                 {
                                     model_picked = 15;
                                 }
                                 else if (wave_manager.number_of_eyeballs_spawned_this_wave < wave_manager.waves[wave_manager.current_wave].min_eyeballs *
                                     ((float)wave_manager.waves[wave_manager.current_wave].current_mini_wave /
-                                    (float)wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
+                                    wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
                                 {
                                     model_picked = 16;
                                 }
                                 else if (wave_manager.number_of_aztec_statues_spawned_this_wave < wave_manager.waves[wave_manager.current_wave].min_aztec_statues *
                                     ((float)wave_manager.waves[wave_manager.current_wave].current_mini_wave /
-                                    (float)wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
+                                    wave_manager.waves[wave_manager.current_wave].num_of_mini_waves))
                                 {
                                     model_picked = 17;
                                 }

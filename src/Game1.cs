@@ -202,10 +202,6 @@ namespace Papercraft_Monsters
         /// </summary>
         protected override void Initialize()
         {
-            // The device exists by this point because the GraphicsDeviceManager sets it up before
-            // Initialize runs; this local is never used further on.
-            GraphicsDevice device = graphics.GraphicsDevice;
-
             // base.Initialize must stay last, since it initializes the registered components and
             // then calls LoadContent, which needs the device.
             base.Initialize();

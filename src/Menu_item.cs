@@ -69,7 +69,7 @@ namespace Papercraft_Monsters
         public Rectangle get_picture_box(Viewport VP)
         {
             Rectangle rec = new Rectangle();
-            rec.X = (int)(X * (float)VP.Width) + VP.X;
+            rec.X = (int)(X * VP.Width) + VP.X;
             rec.Y = (int)(Y * VP.Height) + VP.Y;
             rec.Width = (int)(width * VP.Width);
             rec.Height = (int)(height * VP.Height);

@@ -112,29 +112,24 @@ namespace Papercraft_Monsters
         public Rectangle get_absolute_pulsing_pic_box(Viewport vp)
         {
 
-            Rectangle loc = new Rectangle((int)(X - width * scale * 0.5f + vp.X), (int)(Y - height * scale * 0.5f + vp.Y), (int)(width * scale), (int)(height * scale));
-            return loc;
+            return new Rectangle((int)(X - width * scale * 0.5f + vp.X), (int)(Y - height * scale * 0.5f + vp.Y), (int)(width * scale), (int)(height * scale));
 
         }
         public Rectangle center_absolute_pulsing_pic_box(Viewport vp)
         {
-            Rectangle loc = new Rectangle((int)(vp.X + vp.Width / 2 - width * scale * 0.5f), (int)(vp.Y + vp.Height / 2 - height * scale * 0.5f), (int)(width * scale), (int)(height * scale));
-            return loc;
+            return new Rectangle((int)(vp.X + vp.Width / 2 - width * scale * 0.5f), (int)(vp.Y + vp.Height / 2 - height * scale * 0.5f), (int)(width * scale), (int)(height * scale));
         }
         public Rectangle get_absolute_pic_box(Viewport vp)
         {
-            Rectangle loc = new Rectangle(vp.X + (int)X, vp.Y + (int)Y, (int)width, (int)height);
-            return loc;
+            return new Rectangle(vp.X + (int)X, vp.Y + (int)Y, (int)width, (int)height);
         }
         public Rectangle get_centered_absolute_pic_box(Viewport vp)
         {
-            Rectangle loc = new Rectangle((int)(vp.X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
-            return loc;
+            return new Rectangle((int)(vp.X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
         }
         public Rectangle get_centered_absolute_offset_pic_box(Viewport vp)
         {
-            Rectangle loc = new Rectangle((int)(vp.X + X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
-            return loc;
+            return new Rectangle((int)(vp.X + X + vp.Width * 0.5f - width * 0.5f), (int)(vp.Y + Y + vp.Height * 0.5f - height * 0.5f), (int)width, (int)height);
         }
 
         
@@ -168,8 +163,8 @@ namespace Papercraft_Monsters
 
             loc.Width = (int)(width * (VP.Height/720f));
             loc.Height = (int)(height * (VP.Height / 720f));
-            loc.X = ((int)(X * VP.Width)) + VP.X - ((int)(loc.Width / 2));
-            loc.Y = ((int)(Y * VP.Height)) + VP.Y - ((int)(loc.Height / 2));
+            loc.X = ((int)(X * VP.Width)) + VP.X - (loc.Width / 2);
+            loc.Y = ((int)(Y * VP.Height)) + VP.Y - (loc.Height / 2);
             
            
             return loc;
