@@ -357,7 +357,7 @@ namespace Papercraft_Monsters
                         if (players[i].alive == true)
                         {
                             spriteBatch.Draw(Crosshair, new Rectangle((int)cams[i].center_screen.X - 8,
-                                (int)cams[i].center_screen.Y - 8, max_models, max_models), Color.AliceBlue);
+                                (int)cams[i].center_screen.Y - 8, 16, 16), Color.AliceBlue);
 
                             // The streak number is centred above the crosshair. x = centre minus
                             // half the measured width, so a 40 px wide string at centre 320 starts
