@@ -9,7 +9,6 @@ namespace Papercraft_Monsters
     using Microsoft.Xna.Framework.Input;
     using Microsoft.Xna.Framework.Media;
     using Microsoft.Xna.Framework.Storage;
-    using System.Runtime.CompilerServices;
 
     public partial class Game1 : Game
     {

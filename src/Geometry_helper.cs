@@ -24,8 +24,7 @@ namespace Papercraft_Monsters
             delta.Z = Math.Abs(delta.Z);
 
             float XZ = (float)Math.Sqrt(delta.X * delta.X + delta.Z * delta.Z);
-            float distance = (float)Math.Sqrt(XZ * XZ + delta.Y * delta.Y);
-            return distance;
+            return (float)Math.Sqrt(XZ * XZ + delta.Y * delta.Y);
 
         }
 

@@ -69,7 +69,7 @@ namespace Papercraft_Monsters
                 waves[(i * num_of_waves_in_set) + 4].set_score_cube_wave(i);
                 waves[(i * num_of_waves_in_set) + 5].set_flying_saucer_wave(i);
                 waves[(i * num_of_waves_in_set) + 6].set_swarm_wave(i);
-                waves[(i * num_of_waves_in_set) + 7].set_specials_wave(i); ;
+                waves[(i * num_of_waves_in_set) + 7].set_specials_wave(i);
 
             }
 
