@@ -17,8 +17,8 @@ namespace Papercraft_Monsters
         void npc_collisions ()
         {
             // npc's vars
-            BoundingBox my_par;
-            BoundingBox my_par_new;
+            BoundingBox monster_box;
+            BoundingBox monster_box_new;
 
             bool mon_collision_x = false;
             // Y starts as blocked and is never reset, so vertical movement is never resolved here.
@@ -38,8 +38,8 @@ namespace Papercraft_Monsters
                     if (!monsters[counter1].is_a_score_cube)
                     {
                         // prepare the monster's collision box, ignoring the y since we know it can't hit another alien in the flying saucer case.
-                        my_par.Max = (monsters[counter1].position + monsters[counter1].outer_box_max);
-                        my_par.Min = (monsters[counter1].position + monsters[counter1].outer_box_min);
+                        monster_box.Max = (monsters[counter1].position + monsters[counter1].outer_box_max);
+                        monster_box.Min = (monsters[counter1].position + monsters[counter1].outer_box_min);
 
                         // position_new starts at the current position. Each unblocked axis then
                         // adds its velocity, and a blocked axis falls back to the current
@@ -53,7 +53,7 @@ namespace Papercraft_Monsters
                             if (counter1 != counter2 && monsters[counter2].alive)
                             {
                                 //if alien is approch enough for collisions
-                                if (my_par.Intersects(monsters[counter2].collision_box))
+                                if (monster_box.Intersects(monsters[counter2].collision_box))
                                 {
 
                                     // only if the other ones havent already been sorted
@@ -61,11 +61,11 @@ namespace Papercraft_Monsters
                                     {
                                         // handle just the x velocity
                                         monsters[counter1].position_new.X = monsters[counter1].position.X + monsters[counter1].velocity.X;
-                                        my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                        my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                        monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                        monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                         //if new boxes intersect
-                                        if (my_par_new.Intersects(monsters[counter2].collision_box))
+                                        if (monster_box_new.Intersects(monsters[counter2].collision_box))
                                         {
                                             mon_collision_x = true;
                                             // stop velocity at X since there was a collision
@@ -97,11 +97,11 @@ namespace Papercraft_Monsters
                                     {
                                         // handle just the Y velocity
                                         monsters[counter1].position_new.Y = monsters[counter1].position.Y + monsters[counter1].velocity.Y;
-                                        my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                        my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                        monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                        monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                         //if new boxes intersect
-                                        if (my_par_new.Intersects(monsters[counter2].collision_box))
+                                        if (monster_box_new.Intersects(monsters[counter2].collision_box))
                                         {
                                             mon_collision_y = true;
                                             // stop velocity at Y since there was a collision
@@ -130,11 +130,11 @@ namespace Papercraft_Monsters
                                     {
                                         // handle just the z velocity
                                         monsters[counter1].position_new.Z = monsters[counter1].position.Z + monsters[counter1].velocity.Z;
-                                        my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                        my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                        monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                        monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                         //if new boxes intersect
-                                        if (my_par_new.Intersects(monsters[counter2].collision_box))
+                                        if (monster_box_new.Intersects(monsters[counter2].collision_box))
                                         {
                                             mon_collision_z = true;
                                             // stop velocity at Z since there was a collision
@@ -176,7 +176,7 @@ namespace Papercraft_Monsters
                                 if (players[counter4].alive)
                                 {
                                     //if alien is approch enough for collisions
-                                    if (my_par.Intersects(players[counter4].AABB_bounding_box))
+                                    if (monster_box.Intersects(players[counter4].AABB_bounding_box))
                                     {
 
                                         // only if the other ones havent already been sorted
@@ -184,11 +184,11 @@ namespace Papercraft_Monsters
                                         {
                                             // handle just the x velocity
                                             monsters[counter1].position_new.X = monsters[counter1].position.X + monsters[counter1].velocity.X;
-                                            my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                            my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                            monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                            monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                             //if new boxes intersect
-                                            if (my_par_new.Intersects(players[counter4].AABB_bounding_box))
+                                            if (monster_box_new.Intersects(players[counter4].AABB_bounding_box))
                                             {
                                                 mon_collision_x = true;
                                                 // stop velocity at X since there was a collision
@@ -208,11 +208,11 @@ namespace Papercraft_Monsters
                                         {
                                             // handle just the Y velocity
                                             monsters[counter1].position_new.Y = monsters[counter1].position.Y + monsters[counter1].velocity.Y;
-                                            my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                            my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                            monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                            monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                             //if new boxes intersect
-                                            if (my_par_new.Intersects(players[counter4].AABB_bounding_box))
+                                            if (monster_box_new.Intersects(players[counter4].AABB_bounding_box))
                                             {
                                                 mon_collision_y = true;
                                                 // stop velocity at y since there was a collision
@@ -231,11 +231,11 @@ namespace Papercraft_Monsters
                                         {
                                             // handle just the z velocity
                                             monsters[counter1].position_new.Z = monsters[counter1].position.Z + monsters[counter1].velocity.Z;
-                                            my_par_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
-                                            my_par_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
+                                            monster_box_new.Max = (monsters[counter1].position_new + monsters[counter1].collision_box_max);
+                                            monster_box_new.Min = (monsters[counter1].position_new - monsters[counter1].collision_box_min);
 
                                             //if new boxes intersect
-                                            if (my_par_new.Intersects(players[counter4].AABB_bounding_box))
+                                            if (monster_box_new.Intersects(players[counter4].AABB_bounding_box))
                                             {
                                                 mon_collision_z = true;
                                                 // stop velocity at Z since there was a collision
@@ -542,15 +542,15 @@ namespace Papercraft_Monsters
         {
             // The aim is taken at the target player's position at the moment of firing, with no
             // lead.
-            Vector3 pros_vector = players[monsters[flyer].player_target].position - monsters[flyer].position;
+            Vector3 to_target = players[monsters[flyer].player_target].position - monsters[flyer].position;
             // This is the horizontal distance. The next line adds the vertical part to get the
             // full 3D length.
-            float distance2 = (float)Math.Sqrt((pros_vector.X * pros_vector.X) + (pros_vector.Z * pros_vector.Z));
-            float my_distance = (float)Math.Sqrt((pros_vector.Y * pros_vector.Y) + (distance2 * distance2));
+            float horizontal_distance = (float)Math.Sqrt((to_target.X * to_target.X) + (to_target.Z * to_target.Z));
+            float distance = (float)Math.Sqrt((to_target.Y * to_target.Y) + (horizontal_distance * horizontal_distance));
 
             for (int counter = 0; counter < max_alien_projectiles; counter++)
             {
-                float speed;
+                float inverse_distance;
 
                 // The first free slot among the 50 shared alien projectiles is used. When all are
                 // busy the shot is dropped, and ready_to_fire has already been cleared.
@@ -559,11 +559,11 @@ namespace Papercraft_Monsters
                     // Dividing by the full distance scales the offset to the target to a unit
                     // direction, which each step moves by the projectile's speed. A monster at the
                     // player's exact position gives a distance of zero.
-                    speed = 1 / my_distance;
+                    inverse_distance = 1 / distance;
                     alien_projectiles[counter].fire(flyer);
                     alien_projectiles[counter].fired = true;
                     alien_projectiles[counter].pos = monsters[flyer].position;
-                    alien_projectiles[counter].vector = new Vector3(speed * pros_vector.X, speed * pros_vector.Y, speed * pros_vector.Z);
+                    alien_projectiles[counter].vector = new Vector3(inverse_distance * to_target.X, inverse_distance * to_target.Y, inverse_distance * to_target.Z);
                     alien_projectiles[counter].direct_damage = monsters[flyer].flying_saucer_attack_strength;
 
                     alien_projectiles[counter].col = monsters[flyer].projectile_col;
@@ -783,7 +783,7 @@ namespace Papercraft_Monsters
             bool col = false;
             int index = 0;
             int index_player = 0;
-            bool player_hit_said = false;
+            bool shot_ended = false;
 
             Matrix Rot_Mat;
             Vector3 hit_pos = Vector3.Zero;
@@ -915,7 +915,7 @@ namespace Papercraft_Monsters
                 }
 
                 projectile.fired = false;
-                player_hit_said = true;
+                shot_ended = true;
                 // The projectile is moved to the contact point so that both the blast and the
                 // splash centre start there, not at the end of the step.
                 projectile.pos = col_at;
@@ -937,7 +937,7 @@ namespace Papercraft_Monsters
             {
                 projectile.pos = my_new_pos;
                 projectile.fired = false;
-                player_hit_said = true;
+                shot_ended = true;
 
                 for (int counter = 0; counter < max_blasts; counter++) // find a free one
                 {
@@ -958,7 +958,7 @@ namespace Papercraft_Monsters
                 if (projectile.distance_travelled >= projectile.range)
                 {
                     projectile.fired = false;
-                    player_hit_said = true;
+                    shot_ended = true;
 
                     for (int counter = 0; counter < max_blasts; counter++) // find a free one
                     {
@@ -976,7 +976,7 @@ namespace Papercraft_Monsters
             // Splash runs for every way a shot ends: a direct hit, the ground or the end of its
             // range. It is centred on projectile.pos, which has already been moved to the end
             // point.
-            if (player_hit_said)
+            if (shot_ended)
             {
                 explosion_01.Play(info.effects_volume, 0.0f, 0.0f);
 

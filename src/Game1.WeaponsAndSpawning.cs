@@ -143,10 +143,10 @@ namespace Papercraft_Monsters
                         monsters[j].position = ray;
                     }
 
-                    Vector3 o1 = new Vector3(0, 0, 0);
-                    Vector3 o12 = new Vector3(0, 0, 0);
-                    Vector3 o2 = new Vector3(0, 0, 0);
-                    Vector3 o22 = new Vector3(0, 0, 0);
+                    Vector3 rel_start = new Vector3(0, 0, 0);
+                    Vector3 rel_end = new Vector3(0, 0, 0);
+                    Vector3 local_start = new Vector3(0, 0, 0);
+                    Vector3 local_end = new Vector3(0, 0, 0);
                     float dist2 = 0;
                     result1 = new Vector3(0, 0, 0);
                     result2 = new Vector3(0, 0, 0);
@@ -156,8 +156,8 @@ namespace Papercraft_Monsters
                         {
                             // Move both ray ends into the monster's local space: subtract its
                             // position, then undo its rotation.
-                            o1 = camera.pos - monsters[i].position;
-                            o12 = ray - monsters[i].position;
+                            rel_start = camera.pos - monsters[i].position;
+                            rel_end = ray - monsters[i].position;
 
                             // The extra quarter turn on pitch lines the ray up with how the
                             // collision model is oriented relative to the monster's stored
@@ -165,12 +165,12 @@ namespace Papercraft_Monsters
                             Matrix rotation = Matrix.CreateFromYawPitchRoll(-monsters[i].rot.Y,
                                 -monsters[i].rot.X - MathHelper.PiOver2, -monsters[i].rot.Z);
 
-                            o2 = Vector3.Transform(o1, rotation);
-                            o22 = Vector3.Transform(o12, rotation);
+                            local_start = Vector3.Transform(rel_start, rotation);
+                            local_end = Vector3.Transform(rel_end, rotation);
 
                             // Every monster is tested against collision model 0, whatever its own
                             // collision_model is.
-                            if (collision_models[0].PointIntersect(o2, o22, out dist2, out result1, out result2))
+                            if (collision_models[0].PointIntersect(local_start, local_end, out dist2, out result1, out result2))
                             {
                                 bullet_hit = true;
                                 player.distance_from_last_hit_target = dist2;
@@ -217,18 +217,18 @@ namespace Papercraft_Monsters
                             // themselves.
                             if (players[i].alive && players[i].health > 0 && player.array_number != i)
                             {
-                                o1 = camera.pos - players[i].position;
-                                o12 = ray - players[i].position;
+                                rel_start = camera.pos - players[i].position;
+                                rel_end = ray - players[i].position;
 
                                 // Only yaw and roll are undone for players, with no pitch
                                 // correction, unlike for monsters.
                                 Matrix rotation = Matrix.CreateFromYawPitchRoll(-players[i].rot.Y,
                                     0, -players[i].rot.Z);
 
-                                o2 = Vector3.Transform(o1, rotation);
-                                o22 = Vector3.Transform(o12, rotation);
+                                local_start = Vector3.Transform(rel_start, rotation);
+                                local_end = Vector3.Transform(rel_end, rotation);
 
-                                if (collision_models[0].PointIntersect(o2, o22, out dist2, out result1, out result2))
+                                if (collision_models[0].PointIntersect(local_start, local_end, out dist2, out result1, out result2))
                                 {
                                     bullet_hit = true;
                                     player.distance_from_last_hit_target = dist2;
@@ -337,29 +337,29 @@ namespace Papercraft_Monsters
 
                 Vector3 result1, result2;
 
-                Vector3 o1 = new Vector3(0, 0, 0);
-                Vector3 o12 = new Vector3(0, 0, 0);
+                Vector3 rel_start = new Vector3(0, 0, 0);
+                Vector3 rel_end = new Vector3(0, 0, 0);
 
-                Vector3 o2 = new Vector3(0, 0, 0);
-                Vector3 o22 = new Vector3(0, 0, 0);
+                Vector3 local_start = new Vector3(0, 0, 0);
+                Vector3 local_end = new Vector3(0, 0, 0);
 
                 for (int i = 0; i < max_monsters; i++)
                 {
                     if (monsters[i].alive && monsters[i].health > 0)
                     {
-                        o1 = camera.pos - monsters[i].position;
-                        o12 = ray - monsters[i].position;
+                        rel_start = camera.pos - monsters[i].position;
+                        rel_end = ray - monsters[i].position;
 
                         Matrix rotation = Matrix.CreateFromYawPitchRoll(-monsters[i].rot.Y,
                             -monsters[i].rot.X - MathHelper.PiOver2, -monsters[i].rot.Z);
 
-                        o2 = Vector3.Transform(o1, rotation);
-                        o22 = Vector3.Transform(o12, rotation);
+                        local_start = Vector3.Transform(rel_start, rotation);
+                        local_end = Vector3.Transform(rel_end, rotation);
 
                         // Unlike the shotgun, monsters are tested against their own collision
                         // model here.
                         if (collision_models[monsters[i].collision_model].PointIntersect
-                            (o2, o22, out dist, out result1, out result2))
+                            (local_start, local_end, out dist, out result1, out result2))
                         {
                             bullet_hit = true;
                             hit = true;
@@ -375,17 +375,17 @@ namespace Papercraft_Monsters
                         // hit on the upper part also counts. The nearer of the two hits is kept.
                         if (monsters[i].is_an_aztec_statue)
                         {
-                            o1 = camera.pos - (monsters[i].position + new Vector3(0.0f, 2.0f, 0.0f));
-                            o12 = ray - (monsters[i].position + new Vector3(0.0f, 2.0f, 0.0f));
+                            rel_start = camera.pos - (monsters[i].position + new Vector3(0.0f, 2.0f, 0.0f));
+                            rel_end = ray - (monsters[i].position + new Vector3(0.0f, 2.0f, 0.0f));
 
                             rotation = Matrix.CreateFromYawPitchRoll(-monsters[i].rot.Y,
                                 -monsters[i].rot.X - MathHelper.PiOver2, -monsters[i].rot.Z);
 
-                            o2 = Vector3.Transform(o1, rotation);
-                            o22 = Vector3.Transform(o12, rotation);
+                            local_start = Vector3.Transform(rel_start, rotation);
+                            local_end = Vector3.Transform(rel_end, rotation);
 
                             if (collision_models[monsters[i].collision_model].PointIntersect
-                                (o2, o22, out dist, out result1, out result2))
+                                (local_start, local_end, out dist, out result1, out result2))
                             {
                                 bullet_hit = true;
                                 hit = true;
@@ -406,16 +406,16 @@ namespace Papercraft_Monsters
                 {
                     if (players[i].alive && players[i].health > 0 && player.array_number != i)
                     {
-                        o1 = camera.pos - players[i].position;
-                        o12 = ray - players[i].position;
+                        rel_start = camera.pos - players[i].position;
+                        rel_end = ray - players[i].position;
 
                         Matrix rotation = Matrix.CreateFromYawPitchRoll(-players[i].rot.Y,
                              0, -players[i].rot.Z);
 
-                        o2 = Vector3.Transform(o1, rotation);
-                        o22 = Vector3.Transform(o12, rotation);
+                        local_start = Vector3.Transform(rel_start, rotation);
+                        local_end = Vector3.Transform(rel_end, rotation);
 
-                        if (collision_models[0].PointIntersect(o2, o22, out dist, out result1, out result2))
+                        if (collision_models[0].PointIntersect(local_start, local_end, out dist, out result1, out result2))
                         {
                             bullet_hit = true;
                             hit = true;
