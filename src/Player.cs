@@ -21,8 +21,8 @@ namespace Papercraft_Monsters
         public float vibration_power = 0.0f; //  how strong the controller is vibrating.
         public float vibration_hurt_power = 0.8f; // how hard the controller vibrates when getting hit.
         
-        public Vector3 dm_start = Vector3.Zero; // where to spawn players in deathmatch (Unused).
-        public Vector3 dm_start_rot = Vector3.Zero; //which direction to face in deathmatch (Unused).
+        public Vector3 dm_start = Vector3.Zero; // where to spawn players in deathmatch.
+        public Vector3 dm_start_rot = Vector3.Zero; //which direction to face in deathmatch.
         public string name = name_default; // the players current name.
         public bool signed_in = false; // if the player has activated a slot and is currently signed in.
         public Vector3 character_select_pos = new Vector3(0, 0, 20);
@@ -117,7 +117,7 @@ namespace Papercraft_Monsters
         /// </summary>
         public int near_death_health = 42; // Health amount when a health bar will show that player is near death.
         public int injured_health = 84; // Health amount when a healthbar will show that player is injured.
-        public int array_number = 0; // where the player is in the players array. Unused.
+        public int array_number = 0; // where the player is in the players array.
 
 
 
@@ -178,7 +178,7 @@ namespace Papercraft_Monsters
 //******************************************** MOVEMENT THINGS ***********************************//
 
         public bool falling = false; // if the player has left the ground and not 'jumped'.
-        public float terminal_velocity = -6; // how fast the player falls (currently unused).
+        public float terminal_velocity = -6; // how fast the player falls at most.
         public float fall_rate = 0.05f; // how fast the player, when falling, speed up (created a fake form of gravity).       
         public float jump_force = 0.7f; // how high a player jumps.
         public float jump_force_jumpboots = 1.8f; // how high a player jumps when powered up.
