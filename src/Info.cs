@@ -273,8 +273,6 @@ namespace Papercraft_Monsters
 
                 serializer.Serialize(stream, unlocks);
 
-                stream.Close();
-                container.Dispose();
                 unlocks_save_failed = false;
             }
             catch
@@ -297,7 +295,6 @@ namespace Papercraft_Monsters
                 // flag is left as it was.
                 if (container.FileExists(filename) == false)
                 {
-                    container.Dispose();
                     return;
                 }
 
@@ -307,8 +304,6 @@ namespace Papercraft_Monsters
 
                 unlocks = serializer.Deserialize(stream) as PlayerUnlocks;
 
-                stream.Close();
-                container.Dispose();
                 unlocks_load_failed = false;
             }
             catch
@@ -337,9 +332,6 @@ namespace Papercraft_Monsters
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
 
                 serializer.Serialize(stream, team_table);
-
-                stream.Close();
-                container.Dispose();
             }
             catch
             {
@@ -366,9 +358,6 @@ namespace Papercraft_Monsters
                 XmlSerializer serializer = new XmlSerializer(typeof(HighScoresTable));
 
                 serializer.Serialize(stream, individual_table);
-
-                stream.Close();
-                container.Dispose();
             }
             catch
             {
@@ -388,7 +377,6 @@ namespace Papercraft_Monsters
 
                 if (container.FileExists(filename) == false)
                 {
-                    container.Dispose();
                     return;
                 }
 
@@ -398,8 +386,6 @@ namespace Papercraft_Monsters
 
                 team_table = serializer.Deserialize(stream) as HighScoresTable;
 
-                stream.Close();
-                container.Dispose();
             }
             catch
             {
@@ -419,7 +405,6 @@ namespace Papercraft_Monsters
 
                 if (container.FileExists(filename) == false)
                 {
-                    container.Dispose();
                     return;
                 }
 
@@ -433,8 +418,6 @@ namespace Papercraft_Monsters
                     individual_table = serializer.Deserialize(stream) as HighScoresTable;
                 }
                 catch { }
-                stream.Close();
-                container.Dispose();
             }
             catch
             {
